@@ -1,0 +1,2 @@
+namespace EVDANO.DAC.ConnectionStringBuilder {
+}

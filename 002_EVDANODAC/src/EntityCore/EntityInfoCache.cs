@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+
+namespace EVDANO.DAC.EntityCore
+{
+    /// <summary>
+    /// 实体元数据信息缓存
+    /// </summary>
+    internal class EntityInfoCache
+    {
+        private EntityInfoCache() { this.Cache = new Dictionary<Type, EntityInfo>(); }
+
+        private static EntityInfoCache _instance = null;
+
+        /// <summary>
+        /// One cache per process, created on first use.
+        /// </summary>
+        public static EntityInfoCache Current
+        {
+            get
+            {
+                if (_instance == null)
+                {
+                    _instance = new EntityInfoCache();
+                }
+
+                return _instance;
+            }
+        }
+
+        private Dictionary<Type, EntityInfo> Cache { get; set; }
+
+        /// <summary>
+        /// The first description stored for a type is kept; later puts for that type are ignored.
+        /// </summary>
+        public void Put(Type type, EntityInfo eInfo)
+        {
+            if (!this.Cache.ContainsKey(type))
+            {
+                lock (this.Cache)
+                {
+                    if (!this.Cache.ContainsKey(type))
+                    {
+                        this.Cache.Add(type, eInfo);
+                    }
+                }
+            }
+        }
+        /// <summary>
+        /// Returns null when no description has been put for the type.
+        /// </summary>
+        public EntityInfo Get(Type type)
+        {
+            EntityInfo tmp = null;
+            this.Cache.TryGetValue(type, out tmp);
+            return tmp;
+        }
+    }
+}
