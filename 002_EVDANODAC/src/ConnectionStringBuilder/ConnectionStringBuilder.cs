@@ -183,4 +183,30 @@ namespace EVDANO.DAC.ConnectionStringBuilder
             return str;
         }
     }
+
+    internal class OracleConnStrBuilder : ConnectionStringBuilder
+    {
+        public OracleConnStrBuilder(EnumDialect dialectType, EnumDbDriver driverType)
+            : base(dialectType, driverType)
+        {
+
+        }
+
+        public override string ToString()
+        {
+            if (dialectType != EnumDialect.Oracle)
+            {
+                throw new NotSupportedException();
+            }
+            if (driverType == EnumDbDriver.OracleDataAccess)
+            {
+                // The managed client takes a full connect descriptor: ServiceAddress is the host and
+                // DbName the service name.
+                return string.Format("Data Source=(DESCRIPTION=(ADDRESS=(PROTOCOL=TCP)(HOST={0})(PORT=1521))(CONNECT_DATA=(SERVICE_NAME={1})));User Id={2};Password={3}",
+                    this.ServiceAddress, this.DbName, this.LoginName, this.LoginPass);
+            }
+            // System.Data.OracleClient takes the net service name, held in DbName as for OLEDB.
+            return string.Format("Data Source={0};User ID={1};Password={2};Unicode=True", this.DbName, this.LoginName, this.LoginPass);
+        }
+    }
 }

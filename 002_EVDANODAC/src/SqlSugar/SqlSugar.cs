@@ -11,7 +11,6 @@ using System.Linq.Expressions;
 using Newtonsoft.Json;
 using System.Data.OracleClient;
 using System.Xml.Serialization;
-using Oracle.ManagedDataAccess.Client;
 using System.Data.SQLite;
 using System.Data.Odbc;
 using MySql.Data.MySqlClient;
@@ -280,7 +279,7 @@ namespace EVDANO.DAC
             // treated as encrypted and decrypted before use. A null string throws on Contains.
             if (!connStr.Contains("Data Source"))
             {
-                connStr = NE.Common.Crypto.DESHelper.DecryptConnectionion(connStr);
+                connStr = EVDANO.Common.Crypto.DESHelper.DecryptConnectionion(connStr);
             }
             DbConnection conn = driver.CreateConnection(connStr);
             conn.Open();
