@@ -49,6 +49,16 @@ namespace EVDANO.DAC.Tests
             return db;
         }
 
+        /// <summary>
+        /// A new SYS_SEQUENCE table from the script that ships with the library.
+        /// </summary>
+        public Db WithSequenceTable()
+        {
+            Execute("drop table if exists SYS_SEQUENCE");
+            Execute(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sql", "SYS_SEQUENCE.sql")));
+            return this;
+        }
+
         public object Execute(string sql)
         {
             using (var conn = DACHelper.CreateConnection(Conn, Driver))
