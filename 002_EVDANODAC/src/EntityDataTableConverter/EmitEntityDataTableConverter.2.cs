@@ -7,7 +7,6 @@ using System.Reflection.Emit;
 using EVDANO.DAC;
 using System.Linq;
 using EVDANO.DAC.Common;
-using EVDANO.DAC.LogHandler;
 
 namespace EVDANO.DAC.EntityDataTableConverter
 {
