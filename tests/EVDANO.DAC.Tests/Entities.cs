@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using EVDANO.DAC.EntityCore;
 
@@ -30,5 +31,46 @@ namespace EVDANO.DAC.Tests
     {
         public int Id { get; set; }
         public string Name { get; set; }
+    }
+
+    /// <summary>
+    /// An entity whose values the library generates: times, spell and Wubi codes, a sequence and a delete flag.
+    /// </summary>
+    [EntityTableMapping(TableName = "staff")]
+    public class Staff : BaseEntity
+    {
+        private int id;
+        private string name;
+        private string seq;
+        private string spell;
+        private string wb;
+        private DateTime? changed;
+        private int deleted;
+
+        [EntityPropMapping(DBColumnName = "ID", DbType = DbType.Int32, IsPrimaryKey = true)]
+        public int Id { get { return id; } set { id = value; OnPropertyChanged("Id"); } }
+
+        [EntityPropMapping(DBColumnName = "NAME", DbType = DbType.String)]
+        public string Name { get { return name; } set { name = value; OnPropertyChanged("Name"); } }
+
+        [EntityPropMapping(DBColumnName = "SEQ", DbType = DbType.String)]
+        [EntityPropSysSequence]
+        public string Seq { get { return seq; } set { seq = value; OnPropertyChanged("Seq"); } }
+
+        [EntityPropMapping(DBColumnName = "SPELL", DbType = DbType.String)]
+        [EntityPropSpellCodeGenerate("NAME")]
+        public string Spell { get { return spell; } set { spell = value; OnPropertyChanged("Spell"); } }
+
+        [EntityPropMapping(DBColumnName = "WB", DbType = DbType.String)]
+        [EntityPropWBCodeGenerate("NAME")]
+        public string Wb { get { return wb; } set { wb = value; OnPropertyChanged("Wb"); } }
+
+        [EntityPropMapping(DBColumnName = "CHANGED", DbType = DbType.DateTime)]
+        [EntityPropDateTimeNow(EnumEntityCRUDType.Create | EnumEntityCRUDType.Update)]
+        public DateTime? Changed { get { return changed; } set { changed = value; OnPropertyChanged("Changed"); } }
+
+        [EntityPropMapping(DBColumnName = "DELETED", DbType = DbType.Int32)]
+        [EntityPropDeleteFlag(1, 0)]
+        public int Deleted { get { return deleted; } set { deleted = value; OnPropertyChanged("Deleted"); } }
     }
 }
