@@ -194,6 +194,28 @@ namespace EVDANO.DAC.DbSchema
         }
 
         /// <summary>
+        /// 默认连接的数据库Schema，同一连接返回同一对象
+        /// </summary>
+        public static DbSchemaInfo GetSchemaInfo()
+        {
+            return GetSchemaInfo(DACHelper.ConnectionString, DACHelper.Driver, DACHelper.DialectType);
+        }
+
+        /// <summary>
+        /// 指定连接的数据库Schema，同一连接返回同一对象
+        /// </summary>
+        public static DbSchemaInfo GetSchemaInfo(string connString, EnumDbDriver driver, EnumDialect dialect)
+        {
+            DbSchemaInfo info = DbSchemaCache.Current.Get(connString, driver, dialect);
+            if (info == null)
+            {
+                DbSchemaCache.Current.Put(new DbSchemaInfo(connString, driver, dialect));
+                info = DbSchemaCache.Current.Get(connString, driver, dialect);
+            }
+            return info;
+        }
+
+        /// <summary>
         ///  读取保存的数据库Schema文件
         /// </summary>
         public static DbSchemaInfo Load(String path)
