@@ -13,7 +13,7 @@ if [ -n "$missing" ]; then
 fi
 
 # name of the test project, and whether it needs a display (WinForms)
-TESTS="EVDANO.DAC.Tests:no"
+TESTS="EVDANO.DAC.Tests:no EVDANO.Controls.Win.Tests:yes"
 for t in $TESTS; do
     dotnet build "tests/${t%%:*}" -c Release -v q -nologo -clp:ErrorsOnly || exit 1
 done

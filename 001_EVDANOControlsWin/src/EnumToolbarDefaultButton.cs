@@ -1,6 +1,5 @@
 namespace EVDANO.Controls.Win
 {
-    using EVDANO.Controls.Win.Properties;
     using EVDANO.Controls.Win.Toolbar;
 
     /// <summary>

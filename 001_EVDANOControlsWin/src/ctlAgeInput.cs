@@ -1,4 +1,3 @@
-using NE.Utilities.Win;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

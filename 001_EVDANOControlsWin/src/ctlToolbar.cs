@@ -207,7 +207,7 @@ namespace EVDANO.Controls.Win
 				{
 					ToolbarButtonInfo tsbInfo = new ToolbarButtonInfo(btnType);
 					tsbInfo.Command = att.Command;
-					tsbInfo.Shortcut = shortCut;
+					tsbInfo.Shortcut = shortCut ?? att.Shortcut;
 					tsbInfo.Text = att.Text;
 					tsbInfo.Image = ImageResource.GetImage(att.IconType);
 					item = CreateButton(tsbInfo);
@@ -321,7 +321,7 @@ namespace EVDANO.Controls.Win
 				{
 					ToolbarButtonInfo tsbInfo = new ToolbarButtonInfo(btnType);
 					tsbInfo.Command = att.Command;
-					tsbInfo.Shortcut = shortCut;
+					tsbInfo.Shortcut = shortCut ?? att.Shortcut;
 					tsbInfo.Text = att.Text;
 					tsbInfo.Image = ImageResource.GetImage(att.IconType);
 					newItem = InsertButton(index, tsbInfo);

@@ -1,0 +1,17 @@
+using System;
+
+namespace EVDANO.Controls.Win
+{
+    /// <summary>
+    /// 文本元素属性改变事件参数
+    /// </summary>
+    public class TextElementPropertyChangeEventArgs : EventArgs
+    {
+        public TextElementPropertyChangeEventArgs(TextElementProperty property)
+        {
+            Property = property;
+        }
+
+        public TextElementProperty Property { get; private set; }
+    }
+}

@@ -1,0 +1,17 @@
+using System.Windows.Forms;
+
+namespace EVDANO.Controls.Win
+{
+    /// <summary>
+    /// 上下按钮绘制事件参数
+    /// </summary>
+    public class UpDownButtonPaintEventArgs : System.EventArgs
+    {
+        public UpDownButtonPaintEventArgs(PaintEventArgs paintArgs)
+        {
+            PaintArgs = paintArgs;
+        }
+
+        public PaintEventArgs PaintArgs { get; private set; }
+    }
+}
