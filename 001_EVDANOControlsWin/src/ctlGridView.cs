@@ -474,6 +474,16 @@ namespace EVDANO.Controls.Win
 
         }
 
+        /// <summary>
+        /// The column is named after its type, so that a header cell can report it by name.
+        /// </summary>
+        public DataGridViewColumn AddColumn(EnumGridColumnType colType)
+        {
+            DataGridViewColumn col = this.AddColumn(colType, null, null);
+            col.Name = colType.ToString();
+            return col;
+        }
+
         public DataGridViewColumn AddColumn(string dataPropertyName, string headerText)
         {
             return this.AddColumn(EnumGridColumnType.Textbox, dataPropertyName, headerText);

@@ -51,6 +51,37 @@ namespace EVDANO.Controls.Win.Tests
         }
 
         /// <summary>
+        /// Runs the action, which opens a modal dialog of type T, and hands the dialog, once shown,
+        /// to the user's part.
+        /// </summary>
+        public static void OnDialog<T>(Action<T> user, Action action) where T : Form
+        {
+            bool done = false;
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Modal && f.Visible);
+                if (!done && dialog != null)
+                {
+                    done = true;
+                    timer.Stop();
+                    user(dialog);
+                }
+            };
+            timer.Start();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                timer.Stop();
+                timer.Dispose();
+            }
+            Assert.True(done);
+        }
+
+        /// <summary>
         /// Runs the action, which opens a modal dialog, and answers the dialog with the result;
         /// returns the texts the dialogs showed.
         /// </summary>
