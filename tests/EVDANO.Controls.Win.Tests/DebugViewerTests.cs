@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using EVDANO.Controls.Win.Debug;
+using Xunit;
+
+namespace EVDANO.Controls.Win.Tests
+{
+    public class DebugViewerTests
+    {
+        [Fact]
+        public void ViewerShowsEachMessageKindClearsAndHidesOnClose()
+        {
+            var viewer = UI.Show(new frmDebugViewer());
+            ctlGridView list = UI.All<ctlGridView>(viewer).Single(g => g.Columns.Count == 2 && g.Columns[0].HeaderText == "时间");
+            Func<Control> shown = () => UI.All<Control>(viewer).Where(c => c is IDebugObjectDisplay && c.Visible).Single();
+            Assert.Equal(DockStyle.Left, UI.All<ctlToolbar>(viewer).Single().Dock);
+
+            var table = new DataTable();
+            table.Columns.Add("A");
+            table.Rows.Add("x");
+            viewer.ShowText(null, "文本");
+            viewer.ShowTable(table, "表");
+            viewer.ShowCollection(new List<Person> { new Person { Name = "p" } }, "集合");
+            viewer.ShowObject(new Person { Name = "o" }, "对象");
+            UI.Pump();
+            // The rows' bound messages: Mono's grid leaves the cells of a grid bound before its
+            // BindingSource had a list type empty, where .NET shows Time and Caption.
+            var messages = list.Rows.Cast<DataGridViewRow>().Select(r => (DebugMessage)r.DataBoundItem).ToList();
+            Assert.Equal(new[] { "文本", "表", "集合", "对象" }, messages.Select(m => m.Caption));
+            Assert.True(messages.All(m => (DateTime.Now - m.Time).TotalMinutes < 1));
+            Assert.Equal(new[] { "Time", "Caption" }, list.Columns.Cast<DataGridViewColumn>().Select(c => c.DataPropertyName));
+
+            list.CurrentCell = list.Rows[0].Cells[0];
+            Assert.Equal("", UI.All<ctlTextBox>(shown()).Single().Text);
+            list.CurrentCell = list.Rows[1].Cells[0];
+            Assert.Same(table, UI.All<ctlGridView>(shown()).Single().DataSource);
+            list.CurrentCell = list.Rows[2].Cells[0];
+            Assert.Equal(1, UI.All<ctlGridView>(shown()).Single().Rows.Count);
+            list.CurrentCell = list.Rows[3].Cells[0];
+            Assert.Equal("o", ((Person)UI.All<PropertyGrid>(shown()).Single().SelectedObject).Name);
+
+            viewer.Close();
+            Assert.False(viewer.Visible);
+            Assert.False(viewer.IsDisposed);
+            Assert.Equal(4, list.Rows.Count);
+
+            ToolStripItem clear = UI.All<ctlToolbar>(viewer).Single().FindButtonByCommand("Delete");
+            Assert.Equal("清除", clear.Text);
+            clear.PerformClick();
+            Assert.Equal(0, list.Rows.Count);
+            Assert.Empty(UI.All<Control>(viewer).Where(c => c is IDebugObjectDisplay && c.Visible));
+            viewer.Dispose();
+        }
+    }
+}
