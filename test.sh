@@ -14,8 +14,8 @@ fi
 
 # name of the test project, and whether it needs a display (WinForms)
 TESTS="EVDANO.DAC.Tests:no EVDANO.Controls.Win.Tests:yes"
-for t in $TESTS; do
-    dotnet build "tests/${t%%:*}" -c Release -v q -nologo -clp:ErrorsOnly || exit 1
+for p in $(for t in $TESTS; do echo "tests/${t%%:*}"; done) examples/DacExample examples/ControlsExample; do
+    dotnet build "$p" -c Release -v q -nologo -clp:ErrorsOnly || exit 1
 done
 
 DBDIR=$(mktemp -d)
