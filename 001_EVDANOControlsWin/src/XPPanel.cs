@@ -96,8 +96,11 @@ namespace EVDANO.Controls.Win
             {
                 e.Graphics.FillRectangle(SystemBrushes.ActiveCaption, bar);
             }
-            TextRenderer.DrawText(e.Graphics, caption, new Font(Font, FontStyle.Bold), new Rectangle(8, 0, Width - 16, CaptionHeight),
-                Color.FromArgb(33, 93, 198), TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
+            using (Font bold = new Font(Font, FontStyle.Bold))
+            {
+                TextRenderer.DrawText(e.Graphics, caption, bold, new Rectangle(8, 0, Width - 16, CaptionHeight),
+                    Color.FromArgb(33, 93, 198), TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
+            }
         }
 
         private GraphicsPath CaptionPath(Rectangle r)
