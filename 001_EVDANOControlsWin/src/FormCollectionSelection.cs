@@ -158,6 +158,10 @@ namespace EVDANO.Controls.Win
             // This runs on every Load, so a reshown dialog rebinds the current DataSource and
             // clears search and SelectedItem; columns and data are built only on the first Load.
             bindingSource1.DataSource = DataSource;
+            // Mono's DataGridView reads the columns' DataPropertyName only when it is bound to a
+            // source whose list is already there, so the grid is bound again to the filled source.
+            gridList.DataSource = null;
+            gridList.DataSource = bindingSource1;
             txtSearch.Text = string.Empty;
             this.SelectedItem = null;
         }

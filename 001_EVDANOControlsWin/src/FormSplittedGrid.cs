@@ -187,6 +187,10 @@ namespace EVDANO.Controls.Win
 
             this.gridList.SuspendLayout();
             this.bsList.DataSource = datasource;
+            // Mono's DataGridView reads the columns' DataPropertyName only when it is bound to a
+            // source whose list is already there, so the grid is bound again to the filled source.
+            this.gridList.DataSource = null;
+            this.gridList.DataSource = this.bsList;
             this.gridList.ResumeLayout();
             RefreshCountMessage();
         }
@@ -419,18 +423,17 @@ namespace EVDANO.Controls.Win
                         //重新定位选定记录
                         if (selectedIndex >= 0)
                         {
-                            // The editor is cleared before reselecting so it does not keep showing
-                            // the pre-save object. The selection change below fires CurrentChanged
-                            // again, and that binds the editor to the reselected record.
-                            this.bsEditItem.Clear();
+                            // Making the row's first cell current moves the list to the reselected
+                            // record, and CurrentChanged binds the editor to it; the first row is
+                            // already bound by the refresh.
                             gridList.ClearSelection();
                             gridList.CurrentCell = null;
                             for (int i = 0; i < this.gridList.Rows.Count; i++)
                             {
                                 if (i == selectedIndex)
                                 {
+                                    this.gridList.CurrentCell = this.gridList.Rows[i].Cells[0];
                                     this.gridList.Rows[i].Selected = true;
-                                    this.gridList.Rows[i].Cells[0].Selected = true;
                                     break;
                                 }
                             }

@@ -63,7 +63,7 @@ namespace EVDANO.Controls.Win {
             // 
             // lblDay
             // 
-            this.lblDay.Dock = System.Windows.Forms.DockStyle.Left;
+            this.lblDay.Dock = System.Windows.Forms.DockStyle.Right;
             this.lblDay.Location = new System.Drawing.Point(140, 0);
             this.lblDay.Margin = new System.Windows.Forms.Padding(0);
             this.lblDay.Name = "lblDay";
@@ -74,7 +74,7 @@ namespace EVDANO.Controls.Win {
             // 
             // lblMonth
             // 
-            this.lblMonth.Dock = System.Windows.Forms.DockStyle.Left;
+            this.lblMonth.Dock = System.Windows.Forms.DockStyle.Right;
             this.lblMonth.Location = new System.Drawing.Point(101, 0);
             this.lblMonth.Margin = new System.Windows.Forms.Padding(0);
             this.lblMonth.Name = "lblMonth";
@@ -85,7 +85,7 @@ namespace EVDANO.Controls.Win {
             // 
             // lblYear
             // 
-            this.lblYear.Dock = System.Windows.Forms.DockStyle.Left;
+            this.lblYear.Dock = System.Windows.Forms.DockStyle.Right;
             this.lblYear.Location = new System.Drawing.Point(62, 0);
             this.lblYear.Margin = new System.Windows.Forms.Padding(0);
             this.lblYear.Name = "lblYear";
@@ -96,7 +96,7 @@ namespace EVDANO.Controls.Win {
             // 
             // txtYear
             // 
-            this.txtYear.Dock = System.Windows.Forms.DockStyle.Left;
+            this.txtYear.Dock = System.Windows.Forms.DockStyle.Right;
             this.txtYear.EnterMoveNextControl = true;
             this.txtYear.ImeMode = System.Windows.Forms.ImeMode.Disable;
             this.txtYear.Location = new System.Drawing.Point(35, 0);
@@ -109,7 +109,7 @@ namespace EVDANO.Controls.Win {
             // 
             // txtMonth
             // 
-            this.txtMonth.Dock = System.Windows.Forms.DockStyle.Left;
+            this.txtMonth.Dock = System.Windows.Forms.DockStyle.Right;
             this.txtMonth.EnterMoveNextControl = true;
             this.txtMonth.ImeMode = System.Windows.Forms.ImeMode.Disable;
             this.txtMonth.Location = new System.Drawing.Point(82, 0);
@@ -122,7 +122,7 @@ namespace EVDANO.Controls.Win {
             // 
             // txtDay
             // 
-            this.txtDay.Dock = System.Windows.Forms.DockStyle.Left;
+            this.txtDay.Dock = System.Windows.Forms.DockStyle.Right;
             this.txtDay.EnterMoveNextControl = true;
             this.txtDay.ImeMode = System.Windows.Forms.ImeMode.Disable;
             this.txtDay.Location = new System.Drawing.Point(121, 0);
@@ -135,7 +135,7 @@ namespace EVDANO.Controls.Win {
             // 
             // txtHour
             // 
-            this.txtHour.Dock = System.Windows.Forms.DockStyle.Left;
+            this.txtHour.Dock = System.Windows.Forms.DockStyle.Right;
             this.txtHour.EnterMoveNextControl = true;
             this.txtHour.ImeMode = System.Windows.Forms.ImeMode.Disable;
             this.txtHour.Location = new System.Drawing.Point(160, 0);

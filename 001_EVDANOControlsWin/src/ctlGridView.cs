@@ -475,12 +475,14 @@ namespace EVDANO.Controls.Win
         }
 
         /// <summary>
-        /// The column is named after its type, so that a header cell can report it by name.
+        /// The column is named after its type, so that a header cell can report it by name, and
+        /// keeps the width that the caller gives it.
         /// </summary>
         public DataGridViewColumn AddColumn(EnumGridColumnType colType)
         {
             DataGridViewColumn col = this.AddColumn(colType, null, null);
             col.Name = colType.ToString();
+            col.AutoSizeMode = DataGridViewAutoSizeColumnMode.NotSet;
             return col;
         }
 

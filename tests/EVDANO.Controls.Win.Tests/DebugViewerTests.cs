@@ -21,22 +21,22 @@ namespace EVDANO.Controls.Win.Tests
             var table = new DataTable();
             table.Columns.Add("A");
             table.Rows.Add("x");
+            table.Rows.Add("y");
             viewer.ShowText(null, "文本");
             viewer.ShowTable(table, "表");
             viewer.ShowCollection(new List<Person> { new Person { Name = "p" } }, "集合");
             viewer.ShowObject(new Person { Name = "o" }, "对象");
             UI.Pump();
-            // The rows' bound messages: Mono's grid leaves the cells of a grid bound before its
-            // BindingSource had a list type empty, where .NET shows Time and Caption.
-            var messages = list.Rows.Cast<DataGridViewRow>().Select(r => (DebugMessage)r.DataBoundItem).ToList();
-            Assert.Equal(new[] { "文本", "表", "集合", "对象" }, messages.Select(m => m.Caption));
-            Assert.True(messages.All(m => (DateTime.Now - m.Time).TotalMinutes < 1));
+            var rows = list.Rows.Cast<DataGridViewRow>().ToList();
+            Assert.Equal(new[] { "文本", "表", "集合", "对象" }, rows.Select(r => r.Cells[1].Value));
+            Assert.True(rows.All(r => (DateTime.Now - (DateTime)r.Cells[0].Value).TotalMinutes < 1));
             Assert.Equal(new[] { "Time", "Caption" }, list.Columns.Cast<DataGridViewColumn>().Select(c => c.DataPropertyName));
 
             list.CurrentCell = list.Rows[0].Cells[0];
             Assert.Equal("", UI.All<ctlTextBox>(shown()).Single().Text);
             list.CurrentCell = list.Rows[1].Cells[0];
             Assert.Same(table, UI.All<ctlGridView>(shown()).Single().DataSource);
+            Assert.Equal(2, UI.All<ctlGridView>(shown()).Single().Rows.Count);
             list.CurrentCell = list.Rows[2].Cells[0];
             Assert.Equal(1, UI.All<ctlGridView>(shown()).Single().Rows.Count);
             list.CurrentCell = list.Rows[3].Cells[0];

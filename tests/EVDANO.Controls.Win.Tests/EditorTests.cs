@@ -21,6 +21,7 @@ namespace EVDANO.Controls.Win.Tests
             UI.Show(form);
             age.EditValue = "1Y2M3D4H";
             Assert.Equal("1Y2M3D4H", age.EditValue);
+            Assert.Equal("1岁2月3天4时", string.Concat(age.Controls.Cast<Control>().OrderBy(c => c.Left).Select(c => c.Text)));
             age.EditValue = "3岁5个月";
             Assert.Equal("3Y5M", age.EditValue);
             age.EditValue = "2.5";

@@ -16,7 +16,7 @@ namespace EVDANO.Controls.Win.Tests
 
     public class PersonScreen : FormSplittedGrid
     {
-        public BindingList<Person> Data = new BindingList<Person> { new Person { Code = "1", Name = "张三" }, new Person { Code = "2", Name = "李四" } };
+        public BindingList<Person> Data = new BindingList<Person> { new Person { Code = "1", Name = "张三" }, new Person { Code = "2", Name = "李四" }, new Person { Code = "3", Name = "王二" } };
         public List<string> Calls = new List<string>();
         public ctlTextBox txtName = new ctlTextBox();
         public ctlTextBox txtCode = new ctlTextBox { Top = 30 };
@@ -87,8 +87,8 @@ namespace EVDANO.Controls.Win.Tests
         public void SplittedGridAddsEditsSavesCancelsAndDeletes()
         {
             var screen = UI.Show(new PersonScreen());
-            Assert.Equal(2, screen.Grid.Rows.Count);
-            Assert.Equal("总数：2", UI.All<Label>(screen).First(l => l.Text.StartsWith("总数")).Text);
+            Assert.Equal(new[] { "张三", "李四", "王二" }, screen.Grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
+            Assert.Equal("总数：3", UI.All<Label>(screen).First(l => l.Text.StartsWith("总数")).Text);
             Assert.Equal("AddNew,Edit,Delete,Refresh,Close", screen.Enabled());
             Assert.True(screen.txtName.ReadOnly);
 
@@ -111,9 +111,20 @@ namespace EVDANO.Controls.Win.Tests
             Assert.Equal("retrieve", screen.Calls.Last());
             Assert.Equal("AddNew,Edit,Delete,Refresh,Close", screen.Enabled());
             Assert.True(screen.Grid.Rows[1].Selected);
+            screen.Click("Edit");
+            Assert.Equal("王五", screen.txtName.Text);
+            screen.Click("Cancel");
+            screen.Grid.CurrentCell = screen.Grid.Rows[0].Cells[0];
+            screen.Click("Edit");
+            UI.Answer(DialogResult.OK, () => screen.Click("Save"));
+            screen.Click("Edit");
+            screen.txtName.Text = "赵六";
+            UI.Pump();
+            UI.Answer(DialogResult.OK, () => screen.Click("Save"));
+            Assert.Equal("赵六", screen.Data[0].Name);
 
             screen.Click("AddNew");
-            Assert.Equal(3, screen.Data.Count);
+            Assert.Equal(4, screen.Data.Count);
             Assert.Equal("Save,Cancel,Close", screen.Enabled());
             Assert.False(screen.txtName.ReadOnly);
             Assert.True(screen.txtCode.ReadOnly);
@@ -121,20 +132,20 @@ namespace EVDANO.Controls.Win.Tests
             // Mono's BindingSource.CancelEdit does not cancel a pending AddNew, as .NET's does.
             if (Type.GetType("Mono.Runtime") == null)
             {
-                Assert.Equal(2, screen.Data.Count);
+                Assert.Equal(3, screen.Data.Count);
             }
             else
             {
-                screen.Data.RemoveAt(2);
+                screen.Data.RemoveAt(3);
             }
             Assert.Equal("AddNew,Edit,Delete,Refresh,Close", screen.Enabled());
 
             screen.Grid.CurrentCell = screen.Grid.Rows[0].Cells[0];
-            Assert.Contains("删除张三?", UI.Answer(DialogResult.No, () => screen.Click("Delete")).Single());
-            Assert.Equal(2, screen.Data.Count);
+            Assert.Contains("删除赵六?", UI.Answer(DialogResult.No, () => screen.Click("Delete")).Single());
+            Assert.Equal(3, screen.Data.Count);
             UI.Answer(DialogResult.Yes, () => screen.Click("Delete"));
-            Assert.Contains("delete 张三", screen.Calls);
-            Assert.Single(screen.Data);
+            Assert.Contains("delete 赵六", screen.Calls);
+            Assert.Equal(2, screen.Data.Count);
 
             int retrieved = screen.Calls.Count(c => c == "retrieve");
             screen.Data.Clear();
@@ -154,7 +165,7 @@ namespace EVDANO.Controls.Win.Tests
             form.ItemSelected += (s, e) => selected = form.SelectedItem;
             UI.OnDialog<PersonSelection>(d =>
             {
-                Assert.Equal(3, d.Grid.Rows.Count);
+                Assert.Equal(new[] { "张三", "李四", "张五" }, d.Grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
                 d.Search.Text = "张";
                 Assert.Equal(2, d.Grid.Rows.Count);
                 Assert.Contains("总数：2", UI.All<Label>(d).Select(l => l.Text));
@@ -189,6 +200,7 @@ namespace EVDANO.Controls.Win.Tests
             {
                 Assert.Equal(2, d.Grid.Rows.Count);
                 Assert.IsType<DataGridViewCheckBoxColumn>(d.Grid.Columns[0]);
+                Assert.Equal(50, d.Grid.Columns[0].Width);
                 var header = (DatagridViewCheckBoxHeaderCell)d.Grid.Columns[0].HeaderCell;
                 UI.Raise(header, "OnMouseClick", new DataGridViewCellMouseEventArgs(0, -1, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)));
                 d.Toolbar.FindButtonByCommand("Confirm").PerformClick();

@@ -57,6 +57,7 @@ namespace EVDANO.Controls.Win.Tests
         public static void OnDialog<T>(Action<T> user, Action action) where T : Form
         {
             bool done = false;
+            Exception failure = null;
             var timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
@@ -65,7 +66,9 @@ namespace EVDANO.Controls.Win.Tests
                 {
                     done = true;
                     timer.Stop();
-                    user(dialog);
+                    // A failing check closes the dialog, so that the failure ends the test.
+                    try { user(dialog); }
+                    catch (Exception ex) { failure = ex; dialog.Close(); }
                 }
             };
             timer.Start();
@@ -77,6 +80,7 @@ namespace EVDANO.Controls.Win.Tests
             {
                 timer.Stop();
                 timer.Dispose();
+                if (failure != null) throw new Xunit.Sdk.XunitException(failure.Message);
             }
             Assert.True(done);
         }

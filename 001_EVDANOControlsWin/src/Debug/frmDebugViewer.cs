@@ -77,6 +77,10 @@ namespace EVDANO.Controls.Win.Debug
             // Clear needs ResetBindings to refresh the rows; a plain List raises no change events
             // of its own.
             this.bindingSource1.DataSource = this.Messages;
+            // Mono's DataGridView reads the columns' DataPropertyName only when it is bound to a
+            // source whose list is already there, so the grid is bound again to the filled source.
+            this.ctlGridView1.DataSource = null;
+            this.ctlGridView1.DataSource = this.bindingSource1;
 
             // Places the window flush against the right edge of the primary screen's working area;
             // a 1920-wide area and a 552-wide window give Left = 1368.

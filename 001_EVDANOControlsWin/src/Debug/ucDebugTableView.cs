@@ -10,7 +10,7 @@ namespace EVDANO.Controls.Win.Debug
     [ToolboxItem(false)]
     internal class ucDebugTableView : UserControl, IDebugObjectDisplay
     {
-        private readonly ctlGridView grid = new ctlGridView { Dock = DockStyle.Fill, AutoGenerateColumns = true, ReadOnly = true };
+        private readonly ctlGridView grid = new ctlGridView { Dock = DockStyle.Fill, AutoGenerateColumns = true, ReadOnly = true, AllowUserToAddRows = false };
         private DebugMessage _data;
 
         public ucDebugTableView()
