@@ -46,15 +46,17 @@ namespace EVDANO.DAC
         public Dialect.DbDialect Dialect { get; private set; }
 
         /// <summary>
-        /// 设置默认连接参数
+        /// 设置默认连接参数；驱动或方言不受支持时抛出异常，原默认参数不变
         /// </summary>
         public void InitParams(string connectionString, EnumDbDriver driver, EnumDialect dialect)
         {
+            Driver.DbDriver dbDriver = DbDriverHelper.GetDriver(driver);
+            Dialect.DbDialect dbDialect = DialectHelper.GetDialect(dialect);
             ConnectionString = connectionString;
             DriverType = driver;
             DialectType = dialect;
-            Driver = DbDriverHelper.GetDriver(driver);
-            Dialect = DialectHelper.GetDialect(dialect);
+            Driver = dbDriver;
+            Dialect = dbDialect;
         }
     }
 }

@@ -35,6 +35,11 @@ namespace EVDANO.DAC
             this.dialect = tran.Dialect;
         }
 
+        /// <summary>
+        /// 是否生成系统序号，默认取程序配置
+        /// </summary>
+        public bool AllowSysSequenceGenerate { get; set; } = DACHelper.AllowSysSequenceGenerate;
+
         public void Insert(object entity)
         {
             EntityInfo info = EntityAnaliser.GetEntityInfo(entity.GetType());
@@ -88,7 +93,7 @@ namespace EVDANO.DAC
         public TEntity SelectSingle<TEntity>(DbCommand cmd) where TEntity : class
         {
             DataTable table = helper.GetTable(cmd);
-            return table.Rows.Count == 0 ? null : Loaded(helper.GetConverter().ToEntity<TEntity>(table.Rows[0]));
+            return table.Rows.Count == 0 ? null : helper.GetConverter().ToEntity<TEntity>(table.Rows[0]);
         }
 
         public List<TEntity> SelectMany<TEntity>(string sql) where TEntity : class
@@ -98,7 +103,7 @@ namespace EVDANO.DAC
 
         public List<TEntity> SelectMany<TEntity>(DbCommand cmd) where TEntity : class
         {
-            return helper.GetConverter().ToEntityList<TEntity>(helper.GetTable(cmd)).ConvertAll(e => Loaded(e));
+            return helper.GetConverter().ToEntityList<TEntity>(helper.GetTable(cmd));
         }
 
         /// <summary>
@@ -107,18 +112,6 @@ namespace EVDANO.DAC
         public List<TEntity> SelectAll<TEntity>() where TEntity : class
         {
             return SelectMany<TEntity>(helper.GenerateEntitySelectClause(typeof(TEntity)));
-        }
-
-        /// <summary>
-        /// 读出的实体没有被修改的属性
-        /// </summary>
-        private static TEntity Loaded<TEntity>(TEntity entity)
-        {
-            if (entity is BaseEntity)
-            {
-                ((BaseEntity)(object)entity).ChangedProperty.Clear();
-            }
-            return entity;
         }
 
         /// <summary>
@@ -131,7 +124,7 @@ namespace EVDANO.DAC
             {
                 foreach (EntityPropValueGenerateAttribute attr in field.GetAttributes<EntityPropValueGenerateAttribute>())
                 {
-                    if ((attr is EntityPropSysSequenceAttribute && !DACHelper.AllowSysSequenceGenerate)
+                    if ((attr is EntityPropSysSequenceAttribute && !AllowSysSequenceGenerate)
                         || !attr.CanGenerate(entity, field, info, operation))
                     {
                         continue;

@@ -44,7 +44,7 @@ namespace EVDANO.DAC
                 case EnumDialect.SQLite:
                     return string.Format("select t0.* from {0} order by {1} limit {2} offset {3}", source, orderColumn, endIndex - startIndex + 1, startIndex - 1);
                 case EnumDialect.SqlServer:
-                    return string.Format("select * from (select row_number() over (order by {1}) as row_index__, t0.* from {0}) t1 where row_index__ between {2} and {3}", source, orderColumn, startIndex, endIndex);
+                    return string.Format("select * from (select row_number() over (order by {1}) as row_index__, t0.* from {0}) t1 where row_index__ between {2} and {3} order by row_index__", source, orderColumn, startIndex, endIndex);
                 case EnumDialect.Oracle:
                     return string.Format("select * from (select t1.*, rownum row_index__ from (select t0.* from {0} order by {1}) t1 where rownum <= {3}) where row_index__ >= {2}", source, orderColumn, startIndex, endIndex);
                 default:

@@ -562,9 +562,9 @@ namespace EVDANO.DAC
         {
             if (Tran != null)
             {
-                return new EntityHelper(Tran);
+                return new EntityHelper(Tran) { AllowSysSequenceGenerate = AllowSysSequenceGenerate };
             }
-            return new EntityHelper(ConnString, DbDriverHelper.GetDriver(Driver), DialectHelper.GetDialect(Dialect));
+            return new EntityHelper(ConnString, DbDriverHelper.GetDriver(Driver), DialectHelper.GetDialect(Dialect)) { AllowSysSequenceGenerate = AllowSysSequenceGenerate };
         }
         /// <summary>
         /// 查询
@@ -683,7 +683,7 @@ namespace EVDANO.DAC
                     string fieldName2 = "";
                     if (!string.IsNullOrEmpty(tableName))
                     {
-                        fieldName2 = tableName + "." + fieldName;
+                        fieldName2 = Dialect.CheckAndFormatKeyword(tableName) + "." + fieldName;
                     }
                     else
                         fieldName2 = fieldName;

@@ -44,6 +44,8 @@ namespace EVDANO.DAC.Tests
             Assert.Equal(db.Conn, DACHelper.ConnectionString);
             Assert.Equal(EnumDbDriver.SQLiteDataClient, DACHelper.Driver);
             Assert.Equal(EnumDialect.SQLite, DACHelper.DialectType);
+            Assert.Throws<NotSupportedException>(() => DACHelper.SetDefaultConnection("x", EnumDbDriver.Oledb, EnumDialect.Access));
+            Assert.Equal(db.Conn + "|SQLite", DACHelper.ConnectionString + "|" + DACHelper.DialectType);
             string message;
             Assert.True(DACHelper.TestCurrentConnection(out message));
             Assert.Equal("", message);

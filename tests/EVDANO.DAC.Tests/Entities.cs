@@ -25,6 +25,19 @@ namespace EVDANO.DAC.Tests
     }
 
     /// <summary>
+    /// An entity whose table and column names are SQL keywords.
+    /// </summary>
+    [EntityTableMapping(TableName = "order")]
+    public class Order
+    {
+        [EntityPropMapping(DBColumnName = "ID", DbType = DbType.Int32, IsPrimaryKey = true)]
+        public int Id { get; set; }
+
+        [EntityPropMapping(DBColumnName = "desc", DbType = DbType.String)]
+        public string Desc { get; set; }
+    }
+
+    /// <summary>
     /// A plain class without a table mapping.
     /// </summary>
     public class Plain

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using EVDANO.DAC.EntityCore;
 using EVDANO.DAC.EntityDataTableConverter;
 using Xunit;
@@ -46,6 +47,7 @@ namespace EVDANO.DAC.Tests
             table.Columns.Add("NAME", typeof(string));
             table.Rows.Add(5, "x");
             Assert.Empty(EntityConverter.GetConverter().ToEntity<Person>(table.Rows[0]).ChangedProperty);
+            Assert.Empty(new EmitEntityDataTableConverterNew().ToEntity<Person>(table.Rows[0]).ChangedProperty);
             Person normal = new NormalEntityDataTableConverter().ToEntity<Person>(table.Rows[0]);
             Assert.Empty(normal.ChangedProperty);
             Assert.Null(normal.Age);
@@ -121,6 +123,16 @@ namespace EVDANO.DAC.Tests
             Assert.True(logs.ExistProperty("Name"));
             Assert.False(logs.ExistProperty("name"));
             Assert.Equal(new object[] { "a", "b" }, logs["Name"].ConvertAll(l => l.Value));
+        }
+
+        [Fact]
+        public void RandomIndexDrawsEachKeyByItsWeight()
+        {
+            var weights = new Dictionary<int, int> { { 1, 1 }, { 2, 1 }, { 3, 2 } };
+            var drawn = Enumerable.Range(0, 8000).Select(i => SqlSugar.UtilRandom.GetRandomIndex(weights)).ToList();
+            Assert.InRange(drawn.Count(k => k == 1), 1600, 2400);
+            Assert.InRange(drawn.Count(k => k == 2), 1600, 2400);
+            Assert.InRange(drawn.Count(k => k == 3), 3600, 4400);
         }
     }
 }

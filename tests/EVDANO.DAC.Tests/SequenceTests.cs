@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using EVDANO.DAC.SystemSequence;
 using Xunit;
 
@@ -14,6 +17,9 @@ namespace EVDANO.DAC.Tests
             Db.Open(kind).WithSequenceTable();
             SequenceGenerator gen = SysSequence.NewIncSequence("inc");
             Assert.Equal(new[] { "1", "2", "3" }, new[] { gen.Next(), gen.Next(), SysSequence.GetGenerator("inc").Next() });
+            var drawn = new ConcurrentBag<string>();
+            Task.WaitAll(Enumerable.Range(0, 4).Select(i => Task.Run(() => { for (int j = 0; j < 10; j++) drawn.Add(gen.Next()); })).ToArray());
+            Assert.Equal(40, drawn.Distinct().Count());
             Assert.True(SysSequence.ExistSequence("inc"));
             Assert.False(SysSequence.ExistSequence("unknown"));
             Assert.Throws<ArgumentException>(() => SysSequence.GetGenerator("unknown"));

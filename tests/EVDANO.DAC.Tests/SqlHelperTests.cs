@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Linq;
 using Xunit;
 
 namespace EVDANO.DAC.Tests
@@ -81,23 +82,26 @@ namespace EVDANO.DAC.Tests
                 .WithSequenceTable();
             var helper = new SqlHelper();
             helper.Create(new Staff { Id = 1, Name = "中国人民" });
-            helper.Create(new Staff { Id = 2, Name = "Li" });
+            helper.Create(new Staff { Id = 2, Name = "我们开会" });
+            new SqlHelper { AllowSysSequenceGenerate = false }.Create(new Staff { Id = 3, Name = "Li" });
 
             Staff first = helper.SelectSingle<Staff>("select * from staff where ID = 1");
             Assert.Equal(new[] { "1", "ZGRM", "KLWN", "0" }, new[] { first.Seq, first.Spell, first.Wb, first.Deleted.ToString() });
             Assert.NotNull(first.Changed);
             Assert.Empty(first.ChangedProperty);
-            Assert.Equal("2", helper.SelectMany<Staff>(helper.CreateCommand("select * from staff where ID = 2"))[0].Seq);
-            Assert.Null(helper.SelectSingle<Staff>(helper.CreateCommand("select * from staff where ID = 3")));
+            Staff second = helper.SelectMany<Staff>(helper.CreateCommand("select * from staff where ID = 2"))[0];
+            Assert.Equal(new[] { "2", "WMKH" }, new[] { second.Seq, second.Spell });
+            Assert.Null(helper.SelectSingle<Staff>(helper.CreateCommand("select * from staff where ID = 3")).Seq);
+            Assert.Null(helper.SelectSingle<Staff>(helper.CreateCommand("select * from staff where ID = 4")));
 
             db.Execute("update staff set SEQ = 'kept' where ID = 1");
-            first.Name = "人民";
+            first.Name = "三国演义";
             Assert.Equal(1, helper.Update(first));
             Staff updated = helper.SelectAll<Staff>().Find(s => s.Id == 1);
-            Assert.Equal(new[] { "人民", "RM", "WN", "kept" }, new[] { updated.Name, updated.Spell, updated.Wb, updated.Seq });
+            Assert.Equal(new[] { "三国演义", "SGYY", "DLIY", "kept" }, new[] { updated.Name, updated.Spell, updated.Wb, updated.Seq });
 
             Assert.Equal(1, helper.Delete(updated));
-            Assert.Equal(2L, db.Count("staff"));
+            Assert.Equal(3L, db.Count("staff"));
             Assert.Equal(1, Convert.ToInt32(db.Execute("select DELETED from staff where ID = 1")));
             Assert.Equal("select staff.ID\r\n, staff.NAME\r\n, staff.SEQ\r\n, staff.SPELL\r\n, staff.WB\r\n, staff.CHANGED\r\n, staff.DELETED from staff",
                 helper.GenerateEntitySelectClause(typeof(Staff)).Replace(Environment.NewLine, "\r\n"));
@@ -113,6 +117,12 @@ namespace EVDANO.DAC.Tests
                 Assert.Null(inTran.SelectSingle<Person>("select * from person"));
                 tran.Commit();
             }
+
+            string q = kind == "mysql" ? "`" : "\"";
+            db.Execute("drop table if exists " + q + "order" + q);
+            db.Execute("create table " + q + "order" + q + " (ID int primary key, " + q + "desc" + q + " varchar(20))");
+            helper.Create(new Order { Id = 1, Desc = "d" });
+            Assert.Equal("d", helper.SelectAll<Order>().Single().Desc);
         }
 
         [Theory]

@@ -108,7 +108,16 @@ namespace EVDANO.DAC.EntityDataTableConverter
         /// <returns></returns>
         public override List<T> ToEntityList<T>(DataTable table)
         {
-            return new ModelConverter().ConvertToList<T>(table);
+            List<T> entities = new ModelConverter().ConvertToList<T>(table);
+            //清空实体标识
+            foreach (T entity in entities)
+            {
+                if (entity is BaseEntity)
+                {
+                    ((BaseEntity)(object)entity).ChangedProperty.Clear();
+                }
+            }
+            return entities;
         }
 
 
@@ -155,7 +164,7 @@ namespace EVDANO.DAC.EntityDataTableConverter
             // one row. The original table is not changed.
             DataTable dt = row.Table.Clone();
             dt.Rows.Add(row.ItemArray);
-            List<T> entities = new ModelConverter().ConvertToList<T>(dt);
+            List<T> entities = ToEntityList<T>(dt);
             if (entities.Count>0)
             {
                 return entities[0];

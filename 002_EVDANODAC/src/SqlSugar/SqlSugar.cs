@@ -169,11 +169,10 @@ namespace SqlSugar
             {
                 total += p.Value;/*总和概率值*/
             }
-            // Random.Next excludes its upper bound, so the draw is 1..total-1. With {10:1, 20:3},
-            // total is 4 and the draw is 1, 2 or 3. A draw of 1 picks key 10, and 2 or 3 pick key
-            // 20. An empty dictionary gives total 0, and Next(1, 0) throws
-            // ArgumentOutOfRangeException.
-            int random = Random.Next(1,total);/*获取一个[1, 总概率)范围内的随机整数*/
+            // Random.Next excludes its upper bound, so the draw is 1..total. With {10:1, 20:3},
+            // total is 4 and the draw is 1, 2, 3 or 4. A draw of 1 picks key 10, and 2 to 4 pick
+            // key 20. An empty dictionary gives 0.
+            int random = Random.Next(1,total + 1);/*获取一个[1, 总概率]范围内的随机整数*/
             int index = default(int);
             int random_lt_bound = 0;
             foreach (var p in pars)
@@ -184,9 +183,9 @@ namespace SqlSugar
                 int low_bound = beginning == 0 ? 0 : random_lt_bound;/*获取概率值需要获取的两个范围，概率下界*/
                 random_lt_bound += p.Value;/*循环中每次增加一个概率，就是上界*/
                 index = p.Key;/*获取需要的返回参数*/
-                // Both ends of each range are inclusive, so a draw equal to an upper bound picks
-                // the earlier key. If no range matches, the loop ends holding the last key.
-                if (random >= low_bound && random <= random_lt_bound)/*判断：落在哪个区域就返回哪个区域的参数*/
+                // Each range takes its upper bound and not its lower one, so each key gets as many
+                // draws as its weight.
+                if (random > low_bound && random <= random_lt_bound)/*判断：落在哪个区域就返回哪个区域的参数*/
                     break;
             }
             return index;/*返回的是我们自己添加的那部分随机内容*/

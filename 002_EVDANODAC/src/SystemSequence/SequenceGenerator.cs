@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Text;
 
@@ -34,16 +35,24 @@ namespace EVDANO.DAC.SystemSequence
         }
 
         /// <summary>
+        /// 每个键值一个锁对象，本进程内同一序列的值逐个生成
+        /// </summary>
+        private static readonly ConcurrentDictionary<string, object> lockers = new ConcurrentDictionary<string, object>();
+
+        /// <summary>
         /// 以绑定值生成下一个序列值，读取、计算和保存在同一事务中完成
         /// </summary>
         /// <param name="bindingValues">数据绑定模板{name}的值</param>
         public string Next(IDictionary<string, object> bindingValues)
         {
-            using (DbTransactionEx tran = DACHelper.BeginTransaction())
+            lock (lockers.GetOrAdd(Key, k => new object()))
             {
-                string value = Next(tran, bindingValues);
-                tran.Commit();
-                return value;
+                using (DbTransactionEx tran = DACHelper.BeginTransaction())
+                {
+                    string value = Next(tran, bindingValues);
+                    tran.Commit();
+                    return value;
+                }
             }
         }
 
