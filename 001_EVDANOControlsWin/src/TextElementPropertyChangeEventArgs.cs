@@ -7,11 +7,5 @@ namespace EVDANO.Controls.Win
     /// </summary>
     public class TextElementPropertyChangeEventArgs : EventArgs
     {
-        public TextElementPropertyChangeEventArgs(TextElementProperty property)
-        {
-            Property = property;
-        }
-
-        public TextElementProperty Property { get; private set; }
     }
 }

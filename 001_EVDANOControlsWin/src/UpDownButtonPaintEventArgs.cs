@@ -1,5 +1,3 @@
-using System.Windows.Forms;
-
 namespace EVDANO.Controls.Win
 {
     /// <summary>
@@ -7,11 +5,5 @@ namespace EVDANO.Controls.Win
     /// </summary>
     public class UpDownButtonPaintEventArgs : System.EventArgs
     {
-        public UpDownButtonPaintEventArgs(PaintEventArgs paintArgs)
-        {
-            PaintArgs = paintArgs;
-        }
-
-        public PaintEventArgs PaintArgs { get; private set; }
     }
 }

@@ -15,11 +15,7 @@ namespace EVDANO.Controls.Win
         None = 0,
         TopLeft = 1,
         TopRight = 2,
-        BottomLeft = 4,
-        BottomRight = 8,
-        Top = TopLeft | TopRight,
-        Bottom = BottomLeft | BottomRight,
-        All = Top | Bottom
+        Top = TopLeft | TopRight
     }
 
     /// <summary>
@@ -27,12 +23,6 @@ namespace EVDANO.Controls.Win
     /// </summary>
     public class XPPanelPropertyChangeEventArgs : EventArgs
     {
-        public XPPanelPropertyChangeEventArgs(XPPanelProperties property)
-        {
-            Property = property;
-        }
-
-        public XPPanelProperties Property { get; private set; }
     }
 
     /// <summary>
@@ -109,8 +99,7 @@ namespace EVDANO.Controls.Win
             int d = Radius * 2;
             if ((CaptionCornerType & CornerType.TopLeft) != 0) path.AddArc(r.X, r.Y, d, d, 180, 90); else path.AddLine(r.X, r.Y, r.X, r.Y);
             if ((CaptionCornerType & CornerType.TopRight) != 0) path.AddArc(r.Right - d, r.Y, d, d, 270, 90); else path.AddLine(r.Right, r.Y, r.Right, r.Y);
-            if ((CaptionCornerType & CornerType.BottomRight) != 0) path.AddArc(r.Right - d, r.Bottom - d, d, d, 0, 90); else path.AddLine(r.Right, r.Bottom, r.Right, r.Bottom);
-            if ((CaptionCornerType & CornerType.BottomLeft) != 0) path.AddArc(r.X, r.Bottom - d, d, d, 90, 90); else path.AddLine(r.X, r.Bottom, r.X, r.Bottom);
+            path.AddLine(r.Right, r.Bottom, r.X, r.Bottom);
             path.CloseFigure();
             return path;
         }

@@ -1,6 +1,3 @@
-using System.Data;
-using System.Data.Common;
-
 namespace EVDANO.DAC
 {
     /// <summary>
@@ -8,12 +5,5 @@ namespace EVDANO.DAC
     /// </summary>
     public interface IDbCommandEx
     {
-        DbParameter AddParameterValue(object value, DbType dbtype);
-
-        DbParameter AddParameterValue(string name, object value, DbType dbtype);
-
-        DataTable GetTable();
-
-        DataSet GetDataSet();
     }
 }

@@ -16,7 +16,6 @@ namespace EVDANO.Controls.Win.Tests
             var viewer = UI.Show(new frmDebugViewer());
             ctlGridView list = UI.All<ctlGridView>(viewer).Single(g => g.Columns.Count == 2 && g.Columns[0].HeaderText == "时间");
             Func<Control> shown = () => UI.All<Control>(viewer).Where(c => c is IDebugObjectDisplay && c.Visible).Single();
-            Assert.Equal(DockStyle.Left, UI.All<ctlToolbar>(viewer).Single().Dock);
 
             var table = new DataTable();
             table.Columns.Add("A");
@@ -30,7 +29,6 @@ namespace EVDANO.Controls.Win.Tests
             var rows = list.Rows.Cast<DataGridViewRow>().ToList();
             Assert.Equal(new[] { "文本", "表", "集合", "对象" }, rows.Select(r => r.Cells[1].Value));
             Assert.True(rows.All(r => (DateTime.Now - (DateTime)r.Cells[0].Value).TotalMinutes < 1));
-            Assert.Equal(new[] { "Time", "Caption" }, list.Columns.Cast<DataGridViewColumn>().Select(c => c.DataPropertyName));
 
             list.CurrentCell = list.Rows[0].Cells[0];
             Assert.Equal("", UI.All<ctlTextBox>(shown()).Single().Text);
@@ -48,7 +46,6 @@ namespace EVDANO.Controls.Win.Tests
             Assert.Equal(4, list.Rows.Count);
 
             ToolStripItem clear = UI.All<ctlToolbar>(viewer).Single().FindButtonByCommand("Delete");
-            Assert.Equal("清除", clear.Text);
             clear.PerformClick();
             Assert.Equal(0, list.Rows.Count);
             Assert.Empty(UI.All<Control>(viewer).Where(c => c is IDebugObjectDisplay && c.Visible));

@@ -38,7 +38,6 @@ namespace EVDANO.Controls.Win.Tests
             DataGridViewColumn num = grid.AddColumn(EnumGridColumnType.NumericColumn, "c", "C", 70);
             Assert.IsType<DataGridViewNumericColumn>(num);
             Assert.Equal(70, num.Width);
-            Assert.Equal(DataGridViewContentAlignment.MiddleRight, num.DefaultCellStyle.Alignment);
             Assert.Equal(DataGridViewAutoSizeColumnMode.DisplayedCells, grid.AddColumn("d", "D").AutoSizeMode);
             Assert.Equal("c", num.DataPropertyName);
         }

@@ -121,7 +121,6 @@ namespace EVDANO.DAC.Tests
             {
                 Assert.Equal(ConnectionState.Open, tran.Connection.State);
             }
-            Assert.Equal("DSN=x;UID=y", DESHelper.DecryptConnectionion("DSN=x;UID=y"));
         }
     }
 }

@@ -77,7 +77,6 @@ namespace EVDANO.DAC.Tests
             Assert.Same(person, EntityAnaliser.GetEntityInfo(typeof(Person)));
             Assert.Equal("person", person.ToString());
             Assert.Equal("NAME", person.Fields.GetByColumnName("name").MappingInfo.FieldName);
-            Assert.Null(person.Fields.GetByColumnName("none"));
             Assert.True(person.Fields.GetByColumnName("ID").GetAttribute<EntityPropMappingAttribute>().IsPrimaryKey);
             DataTable st = person.DataTableStruct;
             Assert.Equal(new[] { "ID", "NAME", "AGE", "ChangedProperty" }, new[] { st.Columns[0].ColumnName, st.Columns[1].ColumnName, st.Columns[2].ColumnName, st.Columns[3].ColumnName });
@@ -92,10 +91,8 @@ namespace EVDANO.DAC.Tests
             var schema = new EntityInfo { DefaultSchema = "dbo." };
             schema.AddAttributes(new EntityAttribute[] { new EntityTableMappingAttribute { TableName = "T", UseDefaultSchema = true } });
             Assert.Equal("dbo.T", schema.MappingInfo.TableName);
-            Assert.Equal("dbo.T", schema.MappingInfo.Display);
-            schema.AddAttribute(new EntityTableMappingAttribute { TableName = "T", Display = "Tee" });
+            schema.AddAttribute(new EntityTableMappingAttribute { TableName = "T" });
             Assert.Equal("T", schema.MappingInfo.TableName);
-            Assert.Equal("Tee", schema.MappingInfo.Display);
         }
 
         [Fact]

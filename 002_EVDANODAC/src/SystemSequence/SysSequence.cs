@@ -199,9 +199,9 @@ namespace EVDANO.DAC.SystemSequence
             //判断是否需要自动填充字符串
             if (current != null && !string.IsNullOrEmpty(current.Format))
             {
-                // Format is applied to the number after the plain value has been written, so the
-                // database keeps the unformatted value. For example "{0:D6}" turns 42 into "000042".
-                // A sequence created by this call has no Format.
+                // Format is applied after the plain number has been written, so the database keeps
+                // the unformatted value. For example "{0:D6}" turns 42 into "000042". A sequence
+                // created by this call has no Format.
                 val = string.Format(current.Format, Convert.ToInt64(val));
             }
 
