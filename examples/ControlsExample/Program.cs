@@ -61,11 +61,11 @@ namespace ControlsExample
             var name = new ctlTextBox { Left = 60, Top = 10, Width = 150 };
             var age = new ctlAgeInput { Left = 60, Top = 45, Width = 190 };
             var dept = new DeptBox { Left = 60, Top = 80, Width = 150 };
+            splitRightUpDown.Panel1.Controls.AddRange(new Control[] { new Label { Text = "姓名", Left = 10, Top = 13, Width = 45 }, name,
+                new Label { Text = "年龄", Left = 10, Top = 48, Width = 45 }, age, new Label { Text = "科室", Left = 10, Top = 83, Width = 45 }, dept });
             name.DataBindings.Add("Text", bsEditItem, "Name");
             age.DataBindings.Add("EditValue", bsEditItem, "Age");
             dept.DataBindings.Add("EditValue", bsEditItem, "DeptCode");
-            splitRightUpDown.Panel1.Controls.AddRange(new Control[] { new Label { Text = "姓名", Left = 10, Top = 13, Width = 45 }, name,
-                new Label { Text = "年龄", Left = 10, Top = 48, Width = 45 }, age, new Label { Text = "科室", Left = 10, Top = 83, Width = 45 }, dept });
         }
 
         protected override ICollection RetriveData() { return patients; }
