@@ -197,13 +197,14 @@ namespace EVDANO.Controls.Win
 
         /// <summary>
         /// Does nothing until InitDataSource has run; afterwards it refilters the original data
-        /// with an empty filter string.
+        /// with an empty filter string and shows the result in the grid.
         /// </summary>
         internal void RefreshDisplayData()
         {
             if (initDataSource)
             {
                 DataSource = FilterData(this.OriginDataSource, "");
+                bindingSource1.DataSource = DataSource;
                 lblMsg.Text = "总数：" + DataSource.Count.ToString();
             }
         }

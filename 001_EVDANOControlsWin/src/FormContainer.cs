@@ -193,7 +193,10 @@ namespace EVDANO.Controls.Win
                 lbl.LinkBehavior = LinkBehavior.HoverUnderline;
                 if (item.Caption==null )
                 {
-                    lbl.Text = item.TypeItem.Name;
+                    // Items registered by instance or factory have no type; the instance's type, if
+                    // any, names them.
+                    Type type = item.TypeItem ?? (item.Instance != null ? item.Instance.GetType() : null);
+                    lbl.Text = type != null ? type.Name : string.Empty;
                 }
                 else
                 {
@@ -392,7 +395,7 @@ namespace EVDANO.Controls.Win
 
        /// <summary>
        /// The menu is built only here, so every RegisterItem call must come before the form is
-       /// first shown. A screen is shown at start only when DefaultItem is set.
+       /// first shown. At start DefaultItem is shown, or else the first registered item.
        /// </summary>
        protected override void OnShown(EventArgs e)
        {
@@ -403,6 +406,10 @@ namespace EVDANO.Controls.Win
            if (DefaultItem != null)
            {
                ShowItem(DefaultItem);
+           }
+           else if (this.Items.Count > 0)
+           {
+               ShowItem(this.Items[0]);
            }
           
        }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Reflection;
@@ -14,14 +15,14 @@ namespace EVDANO.Controls.Win
     {
         static string ImageBasePath = "Resources.Image.";
 
-        static Dictionary<EnumImageResource, Bitmap> imageCache = new Dictionary<EnumImageResource, Bitmap>();
-        static Dictionary<EnumImageResource, Icon> iconCache = new Dictionary<EnumImageResource, Icon>();
+        static ConcurrentDictionary<EnumImageResource, Bitmap> imageCache = new ConcurrentDictionary<EnumImageResource, Bitmap>();
+        static ConcurrentDictionary<EnumImageResource, Icon> iconCache = new ConcurrentDictionary<EnumImageResource, Icon>();
 
         public static Bitmap GetImage(EnumImageResource img)
         {
             Bitmap img2;
             // Double-checked cache lookup; the second check under the lock keeps a racing thread
-            // from adding the same key twice. The unlocked reads still touch a plain Dictionary.
+            // from loading the same image twice. The unlocked reads are safe on a ConcurrentDictionary.
             if (!imageCache.ContainsKey(img))
             {
                 lock (imageCache)
@@ -30,7 +31,7 @@ namespace EVDANO.Controls.Win
                     {
                         // A missing resource yields null, and that null is cached too.
                         img2 = LoadImage(GetImageResourceLocation(img));
-                        imageCache.Add(img, img2);
+                        imageCache.TryAdd(img, img2);
                     }
                     else
                     {
@@ -64,8 +65,9 @@ namespace EVDANO.Controls.Win
                         // Icon.FromHandle does not take ownership of the HICON from GetHicon; the
                         // icon lives for the process.
                         icon = System.Drawing.Icon.FromHandle(bmp.GetHicon());
+                        bmp.Dispose();
                         ms.Close();
-                        iconCache.Add(img, icon);
+                        iconCache.TryAdd(img, icon);
                     }
                     else
                     {
@@ -94,6 +96,7 @@ namespace EVDANO.Controls.Win
             g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.NearestNeighbor;
             g.DrawImage(img, new Rectangle(0, 0, img.Width, img.Height), new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.Pixel);
             g.Dispose();
+            img.Dispose();
             stream.Close();
             return tmp;
         }

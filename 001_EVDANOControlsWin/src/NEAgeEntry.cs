@@ -20,7 +20,7 @@ namespace EVDANO.Controls.Win
         /// <returns></returns>
         public static bool operator <(NEAgeEntry left, NEAgeEntry right)
         {
-            // Orders by TotalDays, which counts only years (365 days) and months (30 days), then
+            // Orders by TotalDays, which counts years (365 days), months (30 days) and days, then
             // breaks ties on TotalHours. If either side has no values, TotalDays is null, the
             // lifted comparisons are false, and so is the result.
             if (left.TotalDays < right.TotalDays)
@@ -46,22 +46,23 @@ namespace EVDANO.Controls.Win
         }
         /// <summary>
         /// Delegates to Equals, so two entries are equal when their TotalHours match, not their
-        /// fields: 1Y and 365D are equal at 8760 hours each.
+        /// fields: 1Y and 365D are equal at 8760 hours each. Null equals only null.
         /// </summary>
         public static bool operator ==(NEAgeEntry left, NEAgeEntry right)
         {
-            return left.Equals(right);
+            return object.Equals(left, right);
         }
         public static bool operator !=(NEAgeEntry left, NEAgeEntry right)
         {
-            return !left.Equals(right);
+            return !object.Equals(left, right);
         }
         /// <summary>
-        /// Compares hash codes, which GetHashCode builds from TotalHours.
+        /// Compares TotalHours with another entry; an entry with no values equals only itself.
         /// </summary>
         public override bool Equals(object obj)
         {
-            return this.GetHashCode() == obj.GetHashCode();
+            NEAgeEntry other = obj as NEAgeEntry;
+            return !object.ReferenceEquals(other, null) && (object.ReferenceEquals(this, other) || this.TotalHours.HasValue && this.TotalHours == other.TotalHours);
         }
         public override int GetHashCode()
         {
@@ -100,8 +101,8 @@ namespace EVDANO.Controls.Win
                 return new NEAgeEntry();
             decimal day = 0;
             // A bare number becomes whole years, truncated: "3" gives 3Y and "2.5" gives 2Y. A
-            // value beyond the Int32 range makes the cast throw OverflowException.
-            if (decimal.TryParse(str, out day))
+            // value beyond the Int32 range finds no unit below and gives an empty entry.
+            if (decimal.TryParse(str, out day) && Math.Abs(day) <= int.MaxValue)
             {
                 return NEAgeEntry.Parse((int)day, null, null, null);
             }
@@ -190,37 +191,36 @@ namespace EVDANO.Controls.Win
             int hour = dateNow.Hour - dateBorn.Hour;
             int minute = dateNow.Minute - dateBorn.Minute;
             int second = dateNow.Second - dateBorn.Second;
-            // Each borrow runs once, larger unit first, so a later borrow can push an already
-            // checked unit below zero. Born on the 20th and now on the 5th of the same month a
-            // year later gives year 1 and month -1.
-            if (month < 0)
+            // Each borrow runs once, smaller unit first, so a borrow that pushes the next unit
+            // below zero is repaid by that unit's own borrow. Born on the 20th and now on the 5th
+            // of the same month a year later gives year 0, month 11.
+            if (second < 0)
             {
-                year--;
-                month += 12;
-            }
-            if (day < 0)
-            {
-                month--;
-                day += 30;
-            }
-            if (hour < 0)
-            {
-                day--;
-                hour += 24;
+                minute--;
+                second += 60;
             }
             if (minute < 0)
             {
                 hour--;
                 minute += 60;
             }
-            if (second < 0)
+            if (hour < 0)
             {
-                minute--;
-                second += 60;
+                day--;
+                hour += 24;
+            }
+            if (day < 0)
+            {
+                month--;
+                day += 30;
+            }
+            if (month < 0)
+            {
+                year--;
+                month += 12;
             }
             age.Years = year;
-            // The month >= 0 guard skips a month left negative by the borrows. Months are kept
-            // only under 3 years.
+            // Months are kept only under 3 years.
             if (month >= 0 && year < 3)
             {
                 age.Months = month;
@@ -303,11 +303,13 @@ namespace EVDANO.Controls.Win
                     return null;
 
                 int days = 0;
-                // Days and Hours do not count here, so 1Y2M5D gives 365 + 60 = 425.
+                // Hours do not count here, so 1Y2M5D6H gives 365 + 60 + 5 = 430.
                 if (Years.HasValue)
                     days += Years.Value * 365;
                 if (Months.HasValue)
                     days += Months.Value * 30;
+                if (Days.HasValue)
+                    days += Days.Value;
                 return days;
             }
         }

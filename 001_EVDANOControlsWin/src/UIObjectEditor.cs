@@ -31,6 +31,7 @@ namespace EVDANO.Controls.Win
 						{
 							objValue = editor.EditValue;
 						}
+						editor.Dispose();
 					}
 					catch
 					{

@@ -407,12 +407,13 @@ namespace EVDANO.Controls.Win
         }
         /// <summary>
         /// Auto-advance at each box's MaxLength: 3 for year, 2 for month and day. Hour is last and
-        /// never advances. This also runs for Text set in code, including through EditValue.
+        /// never advances. Only the box being typed in advances, so Text set in code, including
+        /// through EditValue, leaves the focus where it is.
         /// </summary>
         private void txtBox_TextChanged(object sender, EventArgs e)
         {
             TextBox tb = sender as TextBox;
-            if (tb != null)
+            if (tb != null && tb.Focused)
             {
                 if (tb.Name == this.txtYear.Name && this.txtYear.Text.Length >= 3)
                 {

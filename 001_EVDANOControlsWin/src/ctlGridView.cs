@@ -116,6 +116,10 @@ namespace EVDANO.Controls.Win
                         {
                             propType = typeof(decimal);
                         }
+                        else if (propType.FullName.Contains(typeof(bool).Name))
+                        {
+                            propType = typeof(bool);
+                        }
                     }
 
                     // string.Compare uses the current culture, so the order of text follows the
@@ -251,7 +255,7 @@ namespace EVDANO.Controls.Win
             // headers fall through to the default painting.
             if (e.RowIndex >= 0 && e.ColumnIndex >= 0 && MergeCellColumns.Contains(Columns[e.ColumnIndex].Name))
             {
-                using (Brush gridBrush = new SolidBrush(this.GridColor), backColorBrush = new SolidBrush(e.CellStyle.BackColor))
+                using (Brush gridBrush = new SolidBrush(this.GridColor), backColorBrush = new SolidBrush(e.CellStyle.BackColor), foreColorBrush = new SolidBrush(e.CellStyle.ForeColor))
                 {
                     using (Pen gridLinePen = new Pen(gridBrush))
                     {
@@ -301,7 +305,7 @@ namespace EVDANO.Controls.Win
                                 || e.Value == null || this.Rows[e.RowIndex - 1].Cells[e.ColumnIndex].Value.ToString() != e.Value.ToString())
                             {
                                 e.Graphics.DrawString(e.Value.ToString(),
-                                    e.CellStyle.Font, new SolidBrush(e.CellStyle.ForeColor),
+                                    e.CellStyle.Font, foreColorBrush,
                                     e.CellBounds.X + 2, e.CellBounds.Y + 5,
                                     StringFormat.GenericDefault
                                     );

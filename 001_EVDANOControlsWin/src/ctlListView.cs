@@ -80,6 +80,7 @@ namespace EVDANO.Controls.Win
                 ControlPaint.DrawBorder(g, r, ff, ButtonBorderStyle.Solid);
                 r.Inflate(-1, -1);
                 ControlPaint.DrawBorder(g, r, BackColor, ButtonBorderStyle.Solid);
+                g.Dispose();
                 WindowsAPI.ReleaseDC(m.HWnd, hdc);
 
 

@@ -188,6 +188,7 @@ namespace EVDANO.Controls.Win
 
                 r.Inflate(-1, -1);
                 ControlPaint.DrawBorder(g, r, ff, ButtonBorderStyle.Solid);
+                g.Dispose();
                 WindowsAPI.ReleaseDC(m.HWnd, hdc);
 
             }

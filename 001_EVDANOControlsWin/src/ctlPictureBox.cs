@@ -30,6 +30,7 @@ namespace EVDANO.Controls.Win
                 r.Inflate(-1, -1);
                 // The inner ring in the back colour covers the default sunken edge.
                 ControlPaint.DrawBorder(g, r, this.BackColor, ButtonBorderStyle.Solid);
+                g.Dispose();
                 WindowsAPI.ReleaseDC(m.HWnd, hdc);
             }
         }

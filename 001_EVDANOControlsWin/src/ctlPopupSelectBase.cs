@@ -97,6 +97,16 @@ namespace EVDANO.Controls.Win
             }
         }
 
+        /// <summary>
+        /// The selector made for this control goes with it.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && _selectForm != null)
+                _selectForm.Dispose();
+            base.Dispose(disposing);
+        }
+
         protected virtual void SelectionFormShown(object sender, EventArgs e)
         {
             

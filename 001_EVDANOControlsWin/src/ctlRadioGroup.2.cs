@@ -72,6 +72,8 @@ namespace EVDANO.Controls.Win
 			{
 				// Runs before every rebuild, so a subclass can fill Items here.
 				CustomInitItems();				
+				for (int i = this.pnlMain.Controls.Count - 1; i >= 0; i--)
+					this.pnlMain.Controls[i].Dispose();
 				this.pnlMain.Controls.Clear();
 				ctlRadioButton rb;
 				for (int i = 0; i < this.Items.Count; i++)
@@ -84,8 +86,8 @@ namespace EVDANO.Controls.Win
 					item.radio = rb;
 					this.pnlMain.Controls.Add(rb);
 				}
-				// A rebuild restores the selection by position, not by value; with the initial
-				// index of 0 the first item ends up checked.
+				// A rebuild restores the selection by position, not by value: the index of the
+				// last checked button, or with the initial index of 0 the first item.
 				SetChecked(false);   
 				itemCreated = true;
 			}
@@ -104,6 +106,8 @@ namespace EVDANO.Controls.Win
 		protected bool EnabledFireCheckedEvent = true;
 		private void radio_CheckedChanged(object sender, EventArgs e)
 		{
+			if ((sender as ctlRadioButton).Checked)
+				_selectIndex = this.pnlMain.Controls.IndexOf(sender as Control);
 			if(!this.EnabledFireCheckedEvent)
 				return;
 			// Only the newly checked button raises SelectionChanged; the one being unchecked is

@@ -41,6 +41,7 @@ namespace EVDANO.Controls.Win
                     ControlPaint.DrawBorder(g, rect, borderNormal, ButtonBorderStyle.Solid);
                     rect.Inflate(-1, -1);
                     ControlPaint.DrawBorder(g, rect, this.BackColor, ButtonBorderStyle.Solid);
+                    g.Dispose();
                 }
                 catch
                 { }

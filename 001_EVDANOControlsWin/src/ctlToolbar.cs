@@ -357,6 +357,17 @@ namespace EVDANO.Controls.Win
 		}
 
 		/// <summary>
+		/// Detaches the shortcut handler, so an outer form that outlives the toolbar's own form no
+		/// longer reaches it.
+		/// </summary>
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && parentForm != null)
+				parentForm.KeyDown -= new KeyEventHandler(parentForm_KeyDown);
+			base.Dispose(disposing);
+		}
+
+		/// <summary>
 		/// 根据快捷键查找按钮
 		/// </summary>
 		public ToolStripItem FindButtonByShortcut(string shotcut)

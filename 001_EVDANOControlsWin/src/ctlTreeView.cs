@@ -35,6 +35,7 @@ namespace EVDANO.Controls.Win
                 rect.Inflate(-1, -1);
                 ControlPaint.DrawBorder(g, rect, this.BackColor, ButtonBorderStyle.Solid);
 
+                g.Dispose();
                 WindowsAPI.ReleaseDC(m.HWnd, hdc);
             }
         }

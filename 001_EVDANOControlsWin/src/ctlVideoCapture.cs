@@ -44,7 +44,7 @@ namespace EVDANO.Controls.Win
             const Int32 WM_CAP_SET_CALLBACK_FRAME = WM_CAP_START + 5;
             const Int32 WM_CAP_SET_SCALE = WM_CAP_START + 53;
             const Int32 WM_CAP_SET_PREVIEWRATE = WM_CAP_START + 52;
-            const Int32 WM_CAP_DLG_VIDEODISPLAY = WM_CAP_START + 42;
+            const Int32 WM_CAP_DLG_VIDEODISPLAY = WM_CAP_START + 43;
             /// <summary>
             /// Zero until Start creates the window.
             /// </summary>

@@ -28,7 +28,18 @@ namespace EVDANO.Controls.Win.Tests
             Assert.Equal("2Y", age.EditValue);
             age.EditValue = "1Y2M3D4H";
             Assert.Equal(10276, age.TotalHours);
-            Assert.Equal(425, age.TotalDays);
+            Assert.Equal(428, age.TotalDays);
+            other.Focus();
+            age.EditValue = "100Y10M";
+            Assert.True(other.Focused);
+            Assert.True(NEAgeEntry.Parse("40D") > NEAgeEntry.Parse("1M"));
+            Assert.True(NEAgeEntry.Parse("1Y") == NEAgeEntry.Parse("365D"));
+            Assert.False(NEAgeEntry.Parse("1Y").Equals("8760H"));
+            NEAgeEntry none = null;
+            Assert.True(none == null);
+            Assert.False(NEAgeEntry.Parse("1Y") == none);
+            NEAgeEntry baby = NEAgeEntry.Parse(DateTime.Now.AddYears(-1).AddDays(1));
+            Assert.Equal(new int?[] { 0, 11 }, new[] { baby.Years, baby.Months });
 
             age.EditFormat = EnumAgeInputFormat.YM;
             Assert.Equal(2, UI.All<TextBox>(age).Count(t => t.Visible));
@@ -71,6 +82,9 @@ namespace EVDANO.Controls.Win.Tests
             Assert.Equal(2, radio.Value);
             Assert.Equal("女", radio.SelectedItem.Caption);
             Assert.True(selections > 0);
+            radio.Refresh();
+            UI.Pump();
+            Assert.Equal(2, radio.Value);
 
             bool ended = false;
             button.EndCountdown += (s, e) => ended = true;

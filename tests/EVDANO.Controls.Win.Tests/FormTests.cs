@@ -42,6 +42,7 @@ namespace EVDANO.Controls.Win.Tests
             FormContainerItem byFile = container.RegisterItem(typeof(FormTests).Assembly.Location, typeof(ScreenForm).FullName, "文件", "B", null);
             container.RegisterItem(() => new Panel(), "工厂", "A", ImageResource.GetImage(EnumImageResource.Add));
             FormContainerItem byInstance = container.RegisterItem(plain, "实例", null, null);
+            container.RegisterItem(new Label(), null, null, null);
             Assert.Throws<Exception>(() => container.RegisterItem(typeof(FormTests).Assembly.Location, "No.Such.Type", "x", null, null));
             container.DefaultItem = byInstance;
             int loads = 0;
@@ -51,6 +52,7 @@ namespace EVDANO.Controls.Win.Tests
             var panels = UI.All<XPPanel>(container).ToList();
             Assert.Equal(new[] { "A", "B", null }, panels.Select(p => p.Caption));
             Assert.Equal(new[] { "类型", "工厂" }, UI.All<ctlLinkLabel>(panels[0]).Select(l => l.Text));
+            Assert.Contains("Label", UI.All<ctlLinkLabel>(container).Select(l => l.Text));
             Assert.True(plain.Visible);
             Assert.Same(container, plain.FindForm());
 

@@ -190,8 +190,13 @@ namespace EVDANO.Controls.Win.Tests
                 Assert.Contains("请选择记录", UI.Answer(DialogResult.OK, () => d.Toolbar.FindButtonByCommand("Confirm").PerformClick()).Single());
                 UI.Raise(d, "OnKeyDown", new KeyEventArgs(Keys.Escape));
             }, () => Assert.Equal(DialogResult.Cancel, form.ShowDialog()));
-            UI.OnDialog<PersonSelection>(d => d.Toolbar.FindButtonByCommand("Cancel").PerformClick(),
-                () => Assert.Equal(DialogResult.Cancel, form.ShowDialog()));
+            UI.OnDialog<PersonSelection>(d =>
+            {
+                d.Data.Add(new Person { Code = "4", Name = "赵六" });
+                d.RefreshDisplayData();
+                Assert.Equal(4, d.Grid.Rows.Count);
+                d.Toolbar.FindButtonByCommand("Cancel").PerformClick();
+            }, () => Assert.Equal(DialogResult.Cancel, form.ShowDialog()));
             form.Dispose();
 
             var multi = new PersonSelection { MultiSelection = true };
