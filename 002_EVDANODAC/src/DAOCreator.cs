@@ -27,7 +27,8 @@ namespace EVDANO.DAC
             T rn = default(T);
 
             string interfaceName = typeof(T).FullName;
-            Type t = GetDataType(interfaceName);
+            // Cached per interface and database version.
+            Type t = GetDataType(interfaceName + "|" + dbVersion);
             //内部存在的话，t必然存在，这里主要是预防可能采用多程序集跨界
             if (t == null)
             {
@@ -46,7 +47,8 @@ namespace EVDANO.DAC
                             {
                                 lock (SyncObj)
                                 {
-                                    DictType.Add(interfaceName, _t);
+                                    if (!DictType.ContainsKey(interfaceName + "|" + dbVersion))
+                                        DictType.Add(interfaceName + "|" + dbVersion, _t);
                                 }
                                 t = _t;
                             }
@@ -67,7 +69,9 @@ namespace EVDANO.DAC
                     rn = (T)o;
             }
 
-            ((object)rn as DAOBase).Transaction = transaction;
+            // No implementation for this version leaves the result null, as in the overload below.
+            if (rn != null)
+                ((object)rn as DAOBase).Transaction = transaction;
 
             return rn;
         }
@@ -76,7 +80,8 @@ namespace EVDANO.DAC
             T rn = default(T);
 
             string interfaceName = typeof(T).FullName;
-            Type t = GetDataType(interfaceName);
+            // Cached per interface and database version.
+            Type t = GetDataType(interfaceName + "|" + dbVersion);
             //内部存在的话，t必然存在，这里主要是预防可能采用多程序集跨界
             if (t == null)
             {
@@ -95,7 +100,8 @@ namespace EVDANO.DAC
                             {
                                 lock (SyncObj)
                                 {
-                                    DictType.Add(interfaceName, _t);
+                                    if (!DictType.ContainsKey(interfaceName + "|" + dbVersion))
+                                        DictType.Add(interfaceName + "|" + dbVersion, _t);
                                 }
                                 t = _t;
                             }

@@ -60,6 +60,9 @@ namespace EVDANO.DAC
         #region IDbTransaction 成员
         public void Dispose()
         {
+            // A second call finds nothing left to release.
+            if (InnerTran == null)
+                return;
             InnerTran.Dispose();
             InnerTran = null;
             if (Conn != null)

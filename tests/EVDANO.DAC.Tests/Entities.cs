@@ -44,6 +44,7 @@ namespace EVDANO.DAC.Tests
     {
         public int Id { get; set; }
         public string Name { get; set; }
+        public decimal Price { get; set; }
     }
 
     /// <summary>

@@ -68,6 +68,11 @@ namespace EVDANO.DAC.Tests
             Assert.Equal(3, p.Age);
             Plain plain = new NormalEntityDataTableConverter().ToEntity<Plain>(table.Rows[0]);
             Assert.Equal(g.ToString(), plain.Name);
+
+            DataTable prices = new DataTable();
+            prices.Columns.Add("Price", typeof(double));
+            prices.Rows.Add(1E-07);
+            Assert.Equal(0.0000001m, new EmitEntityDataTableConverterNew().ToEntityList<Plain>(prices)[0].Price);
         }
 
         [Fact]

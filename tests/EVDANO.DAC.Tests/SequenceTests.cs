@@ -41,6 +41,11 @@ namespace EVDANO.DAC.Tests
             var dept = new Dictionary<string, object> { { "DEPT", "A" } };
             Assert.Equal(new[] { "A-1", "A-2", "A-1" }, new[] { rec.Next(dept), rec.Next(dept), rec.Next(dept) });
             Assert.Equal("{dept}-2", rec.Next());
+
+            var nested = new ComplexSequenceTemplate();
+            nested.SubTemplates.Add("N" + new IntSequenceTemplate());
+            nested.SubTemplates.Add(new IntSequenceTemplate("[int:7;1]"));
+            Assert.Equal("N17", SysSequence.NewSequence("nest", nested).Next());
         }
 
         [Theory]

@@ -1,11 +1,11 @@
 using EVDANO.DAC;
-using System.Collections.Generic;
+using System.Collections.Concurrent;
 
 namespace EVDANO.DAC.DbSchema
 {
     internal class DbSchemaCache
     {
-        private Dictionary<string, DbSchemaInfo> cache = new Dictionary<string, DbSchemaInfo>();
+        private ConcurrentDictionary<string, DbSchemaInfo> cache = new ConcurrentDictionary<string, DbSchemaInfo>();
         public DbSchemaCache() { }
         private static DbSchemaCache _instance = null;
         private static object padlock = new object();
@@ -17,7 +17,11 @@ namespace EVDANO.DAC.DbSchema
             {
                 if (_instance == null)
                 {
-                    _instance = new DbSchemaCache();
+                    lock (padlock)
+                    {
+                        if (_instance == null)
+                            _instance = new DbSchemaCache();
+                    }
                 }
                 return _instance;
             }
@@ -31,12 +35,12 @@ namespace EVDANO.DAC.DbSchema
                 lock (insertLock)
                 {
                     // Checked again under the lock so that a caller who passed the first check
-                    // does not add the same key twice, which Dictionary.Add would throw on.
+                    // does not add the same key twice.
                     if (!cache.ContainsKey(key))
                     {
                         // The first info stored for a key stays; later Put calls with that key
                         // leave it unchanged.
-                        cache.Add(key, info);
+                        cache.TryAdd(key, info);
                     }
                 }
             }

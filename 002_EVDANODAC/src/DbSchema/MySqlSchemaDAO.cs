@@ -12,7 +12,9 @@ namespace EVDANO.DAC.DbSchema
         {
             // The current database name from the connection limits results to that schema, since
             // information_schema spans all databases on the server.
-            String dbname = helper.CreateConnection().Database;
+            String dbname;
+            using (DbConnection conn = helper.CreateConnection())
+                dbname = conn.Database;
             DbCommandEx cmd = helper.CreateCommandEx(
 @"
 SELECT
@@ -39,7 +41,9 @@ WHERE
         public override List<DbSchemaColumn> GetUserTableColumns()
         {
             // Same schema filter as GetUserTables, so the columns match the table list.
-            String dbname = helper.CreateConnection().Database;
+            String dbname;
+            using (DbConnection conn = helper.CreateConnection())
+                dbname = conn.Database;
             // Views are not excluded here, so view columns are returned alongside table columns.
             string sqlstr = string.Format(@"
         SELECT

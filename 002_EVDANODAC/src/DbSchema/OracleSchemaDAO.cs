@@ -10,15 +10,15 @@ namespace EVDANO.DAC.DbSchema
 
         public override List<DbSchemaTable> GetUserTables()
         {
-            // Owner holds the tablespace name here, not a schema name as in the other providers.
-            string sqlstr = "select TABLE_NAME,TABLESPACE_NAME from user_tables";
+            // Owner is the current user, whose schema user_tables lists.
+            string sqlstr = "select TABLE_NAME,USER as OWNER from user_tables";
             DataTable dataTable = helper.GetTable(sqlstr);
             List<DbSchemaTable> datas = new List<DbSchemaTable>();
             foreach (DataRow row in dataTable.Rows)
             {
                 DbSchemaTable t = new DbSchemaTable();
                 t.Name = row["TABLE_NAME"].ToString();
-                t.Owner = row["TABLESPACE_NAME"].ToString();
+                t.Owner = row["OWNER"].ToString();
                 datas.Add(t);
             }
             return datas;
@@ -45,7 +45,7 @@ left join
     ,ucc.table_name
     ,ucc.column_name
     from all_constraints ac
-    inner join user_cons_columns ucc on ucc.constraint_name = ac.constraint_name and ac.constraint_type='P'
+    inner join user_cons_columns ucc on ucc.constraint_name = ac.constraint_name and ucc.owner = ac.owner and ac.constraint_type='P'
     ) pk
     on pk.table_name = uc.table_name and pk.column_name = uc.COLUMN_NAME
 inner join user_col_comments ucc on ucc.table_name=uc.table_name and ucc.COLUMN_NAME=uc.COLUMN_NAME

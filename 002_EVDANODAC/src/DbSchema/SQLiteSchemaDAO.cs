@@ -9,9 +9,9 @@ namespace EVDANO.DAC.DbSchema
     {
         public override List<DbSchemaTable> GetUserTables()
         {
-            // sqlite_master lists internal tables too, such as sqlite_sequence, so they appear as
-            // user tables.
-            DataTable dataTable = helper.GetTable("select * from sqlite_master where type='table'");
+            // sqlite_master lists internal tables too, such as sqlite_sequence; their names start
+            // with sqlite_ and they are left out.
+            DataTable dataTable = helper.GetTable("select * from sqlite_master where type='table' and name not like 'sqlite\\_%' escape '\\'");
             List<DbSchemaTable> datas = new List<DbSchemaTable>();
             foreach (DataRow row in dataTable.Rows)
             {

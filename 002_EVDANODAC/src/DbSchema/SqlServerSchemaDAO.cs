@@ -25,9 +25,8 @@ namespace EVDANO.DAC.DbSchema
 
         public override List<DbSchemaColumn> GetUserTableColumns()
         {
-            // The key_column_usage join matches any key constraint, not only primary keys, and
-            // does not match on schema, so same-named tables in different schemas can match each
-            // other.
+            // The key_column_usage join keeps only primary key constraints of the column's own
+            // schema, and the description is the column's MS_Description property.
             DbCommandEx cmd = helper.CreateCommandEx(@"
         select
             col.TABLE_NAME,
@@ -46,9 +45,13 @@ namespace EVDANO.DAC.DbSchema
         	on col.TABLE_NAME = keycol.TABLE_NAME 
         	and col.COLUMN_NAME = keycol.COLUMN_NAME
         	and col.TABLE_CATALOG = keycol.TABLE_CATALOG
+        	and col.TABLE_SCHEMA = keycol.TABLE_SCHEMA
+        	and exists (select 1 from information_schema.table_constraints tc
+        		where tc.CONSTRAINT_NAME = keycol.CONSTRAINT_NAME and tc.CONSTRAINT_SCHEMA = keycol.CONSTRAINT_SCHEMA and tc.CONSTRAINT_TYPE = 'PRIMARY KEY')
         left join sys.extended_properties exprop
-            on exprop.major_id=object_id(col.table_name)
+            on exprop.major_id=object_id(quotename(col.TABLE_SCHEMA) + '.' + quotename(col.table_name))
             and col.ordinal_position=exprop.minor_id
+            and exprop.name = 'MS_Description'
         ");
 
             DataTable dataTable = helper.GetTable(cmd);
@@ -116,7 +119,7 @@ select
     'NO' as IS_PRIMARYKEY,
     null as [Description]
 from information_schema.columns col
-	inner join INFORMATION_SCHEMA.VIEWS views on views.TABLE_NAME=col.TABLE_NAME
+	inner join INFORMATION_SCHEMA.VIEWS views on views.TABLE_NAME=col.TABLE_NAME and views.TABLE_SCHEMA=col.TABLE_SCHEMA
 ";
             DataTable dataTable = helper.GetTable(sqlstr);
             List<DbSchemaColumn> datas = new List<DbSchemaColumn>();

@@ -188,8 +188,8 @@ namespace EVDANO.DAC.EntityCore
         /// <returns></returns>
         public override string ToString()
         {
-            // Throws when MappingInfo is null.
-            return MappingInfo.TableName;
+            // Without a table mapping the type's full name stands in, as in CreateDataTableSchema.
+            return MappingInfo != null ? MappingInfo.TableName : TypeEntity.FullName;
         }
     }
 }

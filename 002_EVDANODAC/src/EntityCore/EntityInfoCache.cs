@@ -1,5 +1,5 @@
 using System;
-using System.Collections.Generic;
+using System.Collections.Concurrent;
 
 namespace EVDANO.DAC.EntityCore
 {
@@ -8,12 +8,12 @@ namespace EVDANO.DAC.EntityCore
     /// </summary>
     internal class EntityInfoCache
     {
-        private EntityInfoCache() { this.Cache = new Dictionary<Type, EntityInfo>(); }
+        private EntityInfoCache() { this.Cache = new ConcurrentDictionary<Type, EntityInfo>(); }
 
-        private static EntityInfoCache _instance = null;
+        private static EntityInfoCache _instance = new EntityInfoCache();
 
         /// <summary>
-        /// One cache per process, created on first use.
+        /// One cache per process, created with the class.
         /// </summary>
         public static EntityInfoCache Current
         {
@@ -28,7 +28,7 @@ namespace EVDANO.DAC.EntityCore
             }
         }
 
-        private Dictionary<Type, EntityInfo> Cache { get; set; }
+        private ConcurrentDictionary<Type, EntityInfo> Cache { get; set; }
 
         /// <summary>
         /// The first description stored for a type is kept; later puts for that type are ignored.
@@ -41,7 +41,7 @@ namespace EVDANO.DAC.EntityCore
                 {
                     if (!this.Cache.ContainsKey(type))
                     {
-                        this.Cache.Add(type, eInfo);
+                        this.Cache.TryAdd(type, eInfo);
                     }
                 }
             }

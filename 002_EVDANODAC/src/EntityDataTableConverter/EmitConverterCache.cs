@@ -1,5 +1,5 @@
 using System;
-using System.Collections.Generic;
+using System.Collections.Concurrent;
 
 namespace EVDANO.DAC.EntityDataTableConverter
 {
@@ -9,11 +9,11 @@ namespace EVDANO.DAC.EntityDataTableConverter
     /// </summary>
     internal class EmitConverterCache
     {
-        private static EmitConverterCache _instance = null;
+        private static EmitConverterCache _instance = new EmitConverterCache();
         static object lockobj = new object();
 
-        Dictionary<Type, object> CacheToTable = new Dictionary<Type, object>();
-        Dictionary<Type, object> CacheToEntity = new Dictionary<Type, object>();
+        ConcurrentDictionary<Type, object> CacheToTable = new ConcurrentDictionary<Type, object>();
+        ConcurrentDictionary<Type, object> CacheToEntity = new ConcurrentDictionary<Type, object>();
         public static EmitConverterCache Current
         {
             get
@@ -37,7 +37,7 @@ namespace EVDANO.DAC.EntityDataTableConverter
                 // type change nothing.
                 if (!CacheToTable.ContainsKey(typeof(T)))
                 {
-                    CacheToTable.Add(typeof(T), converter);
+                    CacheToTable.TryAdd(typeof(T), converter);
                 }
             }
         }
@@ -48,7 +48,7 @@ namespace EVDANO.DAC.EntityDataTableConverter
             {
                 if (!CacheToEntity.ContainsKey(typeof(T)))
                 {
-                    CacheToEntity.Add(typeof(T), converter);
+                    CacheToEntity.TryAdd(typeof(T), converter);
                 }
             }
         }

@@ -390,9 +390,9 @@ namespace EVDANO.DAC.EntityDataTableConverter
                                             if (row[columnName] == DBNull.Value) continue;
                                             // A double column read into a decimal property goes
                                             // through its text, so 0.1 becomes 0.1m rather than
-                                            // the binary expansion. Both steps use the current
-                                            // culture.
-                                            objct[oref] = decimal.Parse(row[columnName].ToString()); continue;
+                                            // the binary expansion; an exponent such as 1E-07 is
+                                            // read too. Both steps use the current culture.
+                                            objct[oref] = decimal.Parse(row[columnName].ToString(), System.Globalization.NumberStyles.Float); continue;
                                     }
                                 }
                                 if (objprop.PropertyInfo.PropertyType.Name == typeof(long).Name || objprop.PropertyInfo.PropertyType.FullName.Contains("System.Nullable") && objprop.PropertyInfo.PropertyType.FullName.Contains("System.Int64"))

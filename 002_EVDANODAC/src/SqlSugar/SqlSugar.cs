@@ -129,11 +129,11 @@ namespace SqlSugar
         /// the hiding fields.
         /// </summary>
         public SqlSugarException(SqlSugarClient context, Exception ex, String sql,object pars)
-            : base(ex.Message)
+            : base(ex.Message, ex)
         {
             this.Sql = sql;
             this.Parametres = pars;
-            // This copies the inner exception of ex, not ex itself.
+            // The base InnerException is ex itself; this hiding field copies the inner exception of ex.
             this.InnerException = ex.InnerException;
             this.StackTrace = ex.StackTrace;
             this.TargetSite = ex.TargetSite;
@@ -172,7 +172,11 @@ namespace SqlSugar
             // Random.Next excludes its upper bound, so the draw is 1..total. With {10:1, 20:3},
             // total is 4 and the draw is 1, 2, 3 or 4. A draw of 1 picks key 10, and 2 to 4 pick
             // key 20. An empty dictionary gives 0.
-            int random = Random.Next(1,total + 1);/*获取一个[1, 总概率]范围内的随机整数*/
+            int random;
+            lock (Random)
+            {
+                random = Random.Next(1,total + 1);/*获取一个[1, 总概率]范围内的随机整数*/
+            }
             int index = default(int);
             int random_lt_bound = 0;
             foreach (var p in pars)
@@ -191,7 +195,7 @@ namespace SqlSugar
             return index;/*返回的是我们自己添加的那部分随机内容*/
         }
         /// <summary>
-        /// One shared instance serves all calls.
+        /// One shared instance serves all calls, one draw at a time.
         /// </summary>
         public static Random Random = new Random();
     }
@@ -282,10 +286,20 @@ namespace EVDANO.DAC
             }
             DbConnection conn = driver.CreateConnection(connStr);
             conn.Open();
+            DbTransaction tran;
+            try
+            {
+                tran = conn.BeginTransaction(il);
+            }
+            catch
+            {
+                conn.Dispose();
+                throw;
+            }
 
             // The transaction keeps the decrypted string, not the one passed in.
             DbTransactionEx ts = new DbTransactionEx(
-                conn.BeginTransaction(il), connStr, driver, dialect);
+                tran, connStr, driver, dialect);
             // The open connection is handed to the transaction object and is not disposed here.
             ts.Conn = conn;
             return ts;

@@ -1,6 +1,6 @@
 using EVDANO.DAC;
 using System;
-using System.Collections.Generic;
+using System.Collections.Concurrent;
 
 namespace EVDANO.DAC.SystemSequence
 {
@@ -13,7 +13,7 @@ namespace EVDANO.DAC.SystemSequence
         /// One lock object per "table|column" key, so IDs for the same column are issued one at a
         /// time within this process. getKey adds entries and nothing removes them.
         /// </summary>
-        static Dictionary<string,object> locker = new Dictionary<string,object>();
+        static ConcurrentDictionary<string,object> locker = new ConcurrentDictionary<string,object>();
 
         /// <summary>
         /// 根据指定键值获取序列生成器
@@ -51,7 +51,8 @@ namespace EVDANO.DAC.SystemSequence
             if (template is ComplexSequenceTemplate)
             {
                 //预先分析该组合序列模板中是否存在需要保存序列模板，如果有，则保存，并以引用序列模板代替
-                ComplexSequenceTemplate subtemp = CreateSubSequence(key, template as ComplexSequenceTemplate, 0);
+                int subPresistSeqCount = 0;
+                ComplexSequenceTemplate subtemp = CreateSubSequence(key, template as ComplexSequenceTemplate, ref subPresistSeqCount);
 
                 new SequenceDAC(null).CreateNewSequence(key, null, subtemp);
             }
@@ -66,7 +67,7 @@ namespace EVDANO.DAC.SystemSequence
 
 
         //遍历模板组合中的每一个元素，如果发现可持续序列模板，则持久化该模板，并以引用序列模板代替
-        static ComplexSequenceTemplate CreateSubSequence(string rootKey, ComplexSequenceTemplate template, int subPresistSeqCount)
+        static ComplexSequenceTemplate CreateSubSequence(string rootKey, ComplexSequenceTemplate template, ref int subPresistSeqCount)
         {
             // Walks the parts in order. Each int part is saved under rootKey + "_subN" and
             // replaced by a ref part. Example: root "ORD" with parts [int], "-", [int] stores
@@ -85,7 +86,7 @@ namespace EVDANO.DAC.SystemSequence
                 //对组合型序列模板，递归分析
                 else if (subtmpl is ComplexSequenceTemplate)
                 {
-                    ComplexSequenceTemplate subctmpl= CreateSubSequence(rootKey, subtmpl as ComplexSequenceTemplate, subPresistSeqCount);
+                    ComplexSequenceTemplate subctmpl= CreateSubSequence(rootKey, subtmpl as ComplexSequenceTemplate, ref subPresistSeqCount);
                     // The parts of a nested composite are flattened into this level rather than
                     // kept as a nested composite.
                     newtmpl.SubTemplates.AddRange(subctmpl.SubTemplates);
@@ -157,7 +158,7 @@ namespace EVDANO.DAC.SystemSequence
                 {
                     if (!locker.ContainsKey(key))
                     {
-                        locker.Add(key, new object());
+                        locker.TryAdd(key, new object());
                     }
                 }
             }
