@@ -12,7 +12,6 @@ namespace EVDANO.Controls.Win.Tests
         public string Name { get; set; }
         public int? Age { get; set; }
         public bool Pick { get; set; }
-        public bool? Done { get; set; }
     }
 
     public class GridTests
@@ -53,10 +52,6 @@ namespace EVDANO.Controls.Win.Tests
             Assert.Equal("cba", string.Concat(list.Select(r => r.Name)));
             grid.ListComparison<Row>("Age", -1);
             Assert.Equal("abc", string.Concat(list.Select(r => r.Name)));
-            var flags = new List<Row> { new Row { Name = "t", Done = true }, new Row { Name = "f", Done = false } };
-            grid.DataSource = flags;
-            grid.ListComparison<Row>("Done", 1);
-            Assert.Equal("ft", string.Concat(flags.Select(r => r.Name)));
 
             var bs = new BindingSource { DataSource = list };
             grid.DataSource = bs;

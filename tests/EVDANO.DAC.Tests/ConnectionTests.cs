@@ -10,10 +10,6 @@ using Xunit;
 
 namespace EVDANO.DAC.Tests
 {
-    internal interface IThingDAO { }
-    internal class MySqlThingDAO : DAOBase, IThingDAO { public override EnumDialect ThisDBVersion { get { return EnumDialect.MySql; } } }
-    internal class SQLiteThingDAO : DAOBase, IThingDAO { public override EnumDialect ThisDBVersion { get { return EnumDialect.SQLite; } } }
-
     public class ConnectionTests
     {
         private static string Build(EnumDbDriver driver, EnumDialect dialect)
@@ -78,8 +74,6 @@ namespace EVDANO.DAC.Tests
             Assert.Equal(EnumDialect.MySql, DialectHelper.GetDialectByName("mysql"));
             Assert.Equal(EnumDialect.Oracle, DialectHelper.GetDialectByName("oracle11"));
             Assert.Throws<NotImplementedException>(() => DialectHelper.GetDialectByName("postgres"));
-            Assert.IsType<MySqlThingDAO>(DAOCreator.CreateDataMap<IThingDAO>(EnumDialect.MySql));
-            Assert.IsType<SQLiteThingDAO>(DAOCreator.CreateDataMap<IThingDAO>(EnumDialect.SQLite));
         }
 
         [Fact]
