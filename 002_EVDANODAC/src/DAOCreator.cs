@@ -28,7 +28,8 @@ namespace EVDANO.DAC
 
             string interfaceName = typeof(T).FullName;
             // Cached per interface and database version.
-            Type t = GetDataType(interfaceName + "|" + dbVersion);
+            string key = interfaceName + "|" + dbVersion;
+            Type t = GetDataType(key);
             //内部存在的话，t必然存在，这里主要是预防可能采用多程序集跨界
             if (t == null)
             {
@@ -47,8 +48,8 @@ namespace EVDANO.DAC
                             {
                                 lock (SyncObj)
                                 {
-                                    if (!DictType.ContainsKey(interfaceName + "|" + dbVersion))
-                                        DictType.Add(interfaceName + "|" + dbVersion, _t);
+                                    if (!DictType.ContainsKey(key))
+                                        DictType.Add(key, _t);
                                 }
                                 t = _t;
                             }
@@ -81,7 +82,8 @@ namespace EVDANO.DAC
 
             string interfaceName = typeof(T).FullName;
             // Cached per interface and database version.
-            Type t = GetDataType(interfaceName + "|" + dbVersion);
+            string key = interfaceName + "|" + dbVersion;
+            Type t = GetDataType(key);
             //内部存在的话，t必然存在，这里主要是预防可能采用多程序集跨界
             if (t == null)
             {
@@ -100,8 +102,8 @@ namespace EVDANO.DAC
                             {
                                 lock (SyncObj)
                                 {
-                                    if (!DictType.ContainsKey(interfaceName + "|" + dbVersion))
-                                        DictType.Add(interfaceName + "|" + dbVersion, _t);
+                                    if (!DictType.ContainsKey(key))
+                                        DictType.Add(key, _t);
                                 }
                                 t = _t;
                             }
