@@ -393,13 +393,13 @@ namespace EVDANO.Controls.Win
             TextBox tx = sender as TextBox;
             // Only numeric characters, Enter (13) and Backspace (8) get through. Char.IsNumber
             // accepts any Unicode numeric character, not just 0-9.
-            if (!Char.IsNumber(e.KeyChar) && e.KeyChar != '\r' && e.KeyChar != (char)8)
+            if (!Char.IsNumber(e.KeyChar) && e.KeyChar != '\r' && e.KeyChar != '\b')
             {
                 e.Handled = true;
             }
             else
             {
-                if (e.KeyChar == (char)13)
+                if (e.KeyChar == '\r')
                 {
                     tx.SelectionLength = 0;
                 }

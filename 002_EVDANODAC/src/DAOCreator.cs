@@ -41,10 +41,10 @@ namespace EVDANO.DAC
                     Type _i = _t.GetInterface(interfaceName);
                     if (_i != null)
                     {
-                        DAOBase dAOMap = Activator.CreateInstance(_t) as DAOBase;
-                        if (dAOMap != null)
+                        DAOBase daoMap = Activator.CreateInstance(_t) as DAOBase;
+                        if (daoMap != null)
                         {
-                            if (dAOMap.ThisDBVersion == dbVersion)
+                            if (daoMap.ThisDBVersion == dbVersion)
                             {
                                 lock (SyncObj)
                                 {
@@ -72,7 +72,7 @@ namespace EVDANO.DAC
 
             // No implementation for this version leaves the result null, as in the overload below.
             if (rn != null)
-                ((object)rn as DAOBase).Transaction = transaction;
+                (rn as DAOBase).Transaction = transaction;
 
             return rn;
         }
@@ -95,10 +95,10 @@ namespace EVDANO.DAC
                     Type _i = _t.GetInterface(interfaceName);
                     if (_i != null)
                     {
-                        DAOBase dAOMap = Activator.CreateInstance(_t) as DAOBase;
-                        if (dAOMap != null)
+                        DAOBase daoMap = Activator.CreateInstance(_t) as DAOBase;
+                        if (daoMap != null)
                         {
-                            if (dAOMap.ThisDBVersion == dbVersion)
+                            if (daoMap.ThisDBVersion == dbVersion)
                             {
                                 lock (SyncObj)
                                 {

@@ -89,8 +89,7 @@ namespace EVDANO.DAC.ConnectionStringBuilder
         public override string ToString()
         {
             // For ODBC, DbName holds the data source name, and ServiceAddress is not used.
-            string connStr = string.Format("DSN={0};UID={1};Pwd={2}", this.DbName, this.LoginName, this.LoginPass);
-            return connStr;
+            return string.Format("DSN={0};UID={1};Pwd={2}", this.DbName, this.LoginName, this.LoginPass);
         }
     }
 

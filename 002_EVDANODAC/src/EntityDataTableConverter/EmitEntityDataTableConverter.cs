@@ -129,8 +129,6 @@ namespace EVDANO.DAC.EntityDataTableConverter
         /// <returns></returns>
         public override DataTable ToDataTable<T>(List<T> list)
         {
-            System.Diagnostics.Stopwatch sw = new System.Diagnostics.Stopwatch();
-            sw.Start();
             var builder = EmitConverterCache.Current.Get_ToTable<T>() as EmitEntityToTableBuilder<T>;
             if (builder == null)
             {
@@ -325,7 +323,7 @@ namespace EVDANO.DAC.EntityDataTableConverter
                             {
 
                                 TypeInfo objprop = tid[columnName]; 
-                                if (objprop.PropertyInfo.PropertyType.Name == typeof(int).Name || objprop.PropertyInfo.PropertyType.Name == typeof(int).Name || objprop.PropertyInfo.PropertyType.FullName.Contains("System.Nullable") && objprop.PropertyInfo.PropertyType.FullName.Contains("System.Int32"))
+                                if (objprop.PropertyInfo.PropertyType.Name == typeof(int).Name || objprop.PropertyInfo.PropertyType.FullName.Contains("System.Nullable") && objprop.PropertyInfo.PropertyType.FullName.Contains("System.Int32"))
                                 {
                                     if (table.Columns[columnName].DataType.Name == typeof(decimal).Name)
                                     {
@@ -337,7 +335,7 @@ namespace EVDANO.DAC.EntityDataTableConverter
                                             objct[oref] = decimal.ToInt32((decimal)row[columnName]); continue;
                                     }
                                 }
-                                if (objprop.PropertyInfo.PropertyType.Name == typeof(int).Name || objprop.PropertyInfo.PropertyType.Name == typeof(int).Name || objprop.PropertyInfo.PropertyType.FullName.Contains("System.Nullable") && objprop.PropertyInfo.PropertyType.FullName.Contains("System.Int32"))
+                                if (objprop.PropertyInfo.PropertyType.Name == typeof(int).Name || objprop.PropertyInfo.PropertyType.FullName.Contains("System.Nullable") && objprop.PropertyInfo.PropertyType.FullName.Contains("System.Int32"))
                                 {
                                     if (table.Columns[columnName].DataType.Name == typeof(double).Name)
                                     {
@@ -347,7 +345,7 @@ namespace EVDANO.DAC.EntityDataTableConverter
                                             objct[oref] = (int)((double)row[columnName]); continue;
                                     }
                                 }
-                                if (objprop.PropertyInfo.PropertyType.Name == typeof(int).Name || objprop.PropertyInfo.PropertyType.Name == typeof(int).Name || objprop.PropertyInfo.PropertyType.FullName.Contains("System.Nullable") && objprop.PropertyInfo.PropertyType.FullName.Contains("System.Int32"))
+                                if (objprop.PropertyInfo.PropertyType.Name == typeof(int).Name || objprop.PropertyInfo.PropertyType.FullName.Contains("System.Nullable") && objprop.PropertyInfo.PropertyType.FullName.Contains("System.Int32"))
                                 {
                                     if (table.Columns[columnName].DataType.Name == typeof(short).Name)
                                     {
@@ -410,10 +408,7 @@ namespace EVDANO.DAC.EntityDataTableConverter
                         }
 
                     }
-                    {
-                        T t = (dm.Invoke(null, objct) as T);                       
-                        result.Add(t);             
-                    }
+                    result.Add(dm.Invoke(null, objct) as T);
                 }
             
             return result;
